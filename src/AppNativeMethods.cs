@@ -47,4 +47,44 @@ namespace IXVOTIX
       public string  Description;
       public IntPtr  ftHandle;
    }
+   /// <summary>
+   /// Port settings of the D2XX driver. They are constants, not enums, so that the callers may
+   /// pass either a named member or its plain number.
+   /// </summary>
+   public static class FT_BITS { public const byte FT_BITS_8 = 8; }
+   public static class FT_STOP_BITS { public const byte FT_STOP_BITS_1 = 0; }
+   public static class FT_PARITY { public const byte FT_PARITY_NONE = 0; }
+   public static class FT_FLOW_CONTROL { public const ushort FT_FLOW_RTS_CTS = 0x0100; }
+   public static class FT_PURGE { public const uint FT_PURGE_RX = 1; public const uint FT_PURGE_TX = 2; }
+
+   /// <summary>
+   /// P/Invoke binding of the FTDI D2XX driver: only the functions the IoManager calls.
+   /// </summary>
+   public static class FTDI
+   {
+      private const string D2XX = "ftd2xx.dll";
+
+      [DllImport(D2XX)]
+      public static extern FT_STATUS FT_CreateDeviceInfoList(ref uint numDevices);
+      [DllImport(D2XX)]
+      public static extern FT_STATUS FT_GetDeviceInfoList([In, Out] FT_DEVICE_LIST_INFO_NODE[] list, ref uint numDevices);
+      [DllImport(D2XX)]
+      public static extern FT_STATUS FT_Open(uint deviceNumber, ref IntPtr handle);
+      [DllImport(D2XX)]
+      public static extern FT_STATUS FT_Close(IntPtr handle);
+      [DllImport(D2XX)]
+      public static extern FT_STATUS FT_SetBaudRate(IntPtr handle, uint baudRate);
+      [DllImport(D2XX)]
+      public static extern FT_STATUS FT_SetDataCharacteristics(IntPtr handle, byte wordLength, byte stopBits, byte parity);
+      [DllImport(D2XX)]
+      public static extern FT_STATUS FT_SetFlowControl(IntPtr handle, ushort flowControl, byte xon, byte xoff);
+      [DllImport(D2XX)]
+      public static extern FT_STATUS FT_SetTimeouts(IntPtr handle, uint readTimeout, uint writeTimeout);
+      [DllImport(D2XX)]
+      public static extern FT_STATUS FT_Purge(IntPtr handle, uint mask);
+      [DllImport(D2XX)]
+      public static extern FT_STATUS FT_Read(IntPtr handle, byte[] buffer, uint bytesToRead, ref uint bytesReturned);
+      [DllImport(D2XX)]
+      public static extern FT_STATUS FT_Write(IntPtr handle, byte[] buffer, uint bytesToWrite, ref uint bytesWritten);
+   }
 }

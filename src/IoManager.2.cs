@@ -61,6 +61,32 @@ namespace IXVOTIX
                     return null;
                 }else 
                 {
+                    return DecodeSparkscope(RX_Buf, TotalSampleReq);
+                }
+            }
+            catch (Exception)
+            {
+                // Exceptions are rethrown unchanged, keeping the original stack trace.
+                throw;
+
+            }
+        }
+
+        /// <summary>
+        /// Single mode of the Sparkscope: the Single handshake with its own request code, then the
+        /// same decoding as the normal Sparkscope exchange.
+        /// </summary>
+        private DataPacket DataTransferSingleSparkscope()
+        {
+            return DataTransferSingle(IoControlPackage.SPARKSCOPE_SINGLE_REQUEST);
+        }
+
+        /// <summary>
+        /// Decodes a Sparkscope answer. TotalSampleReq is the sample count of the request; when it
+        /// is not zero the edge samples are trimmed.
+        /// </summary>
+        private DataPacket DecodeSparkscope(byte[] RX_Buf, UInt16 TotalSampleReq)
+        {
                     // The sample count is a little-endian 16-bit value in response bytes 4 and 5.
                     // For example, bytes 0x20 and 0x01 give 288.
                     int dataSize = (RX_Buf[4]) + (RX_Buf[5] << 8);
@@ -512,14 +538,6 @@ namespace IXVOTIX
                     // samples and temperatures.
                     DataPacket NewPacket = new DataPacket(RX_Buf[0], RX_Buf[1], SampleA, SampleB, SampleC, SampleD, TempA, TempB, TempC, TempD);
                     return NewPacket;
-                }
-            }
-            catch (Exception)
-            {
-                // Exceptions are rethrown unchanged, keeping the original stack trace.
-                throw;
-
-            }
         }
     }
 }

@@ -1,9 +1,7 @@
 using System;
 using System.Threading;
 
-using FTD2XX_NET;
-
-using static FTD2XX_NET.FTDI;
+using static IXVOTIX.FTDI;
 
 namespace IXVOTIX
 {
@@ -15,8 +13,9 @@ namespace IXVOTIX
         /// ready, fetches the data, then decodes the channels and supply voltages. Returns null if
         /// the user cancels or if any transfer fails, and in both cases no partial packet is built.
         /// A null return after a failed transfer also means IoRecover has already run.
+        /// The Sparkscope passes its own request code and gets the Sparkscope decoding.
         /// </summary>
-        private DataPacket DataTransferSingle()
+        private DataPacket DataTransferSingle(byte request = IoControlPackage.SINGLE_REQUEST)
         {
             try
             {
@@ -34,7 +33,7 @@ namespace IXVOTIX
                     // bytes, so the request must be that length for a write to count as
                     // successful.
                     outBufMin = IoCtrlPackage.ToRequestArray();
-                    outBufMin[0] = 0x02;
+                    outBufMin[0] = request;
                     if (IsDemoMode)
                     {
                         // In demo mode the byte counts are set by hand so the size check below
@@ -137,6 +136,8 @@ namespace IXVOTIX
                     IoRecover();
                     return null;
                 }
+                if (request == IoControlPackage.SPARKSCOPE_SINGLE_REQUEST)
+                    return DecodeSparkscope(inBufMax, (UInt16)(outBufMin[8] + (outBufMin[9] << 8)));
                 // The sample count is a little-endian 16-bit value in bytes 4 and 5. For example,
                 // 0x2C and 0x01 give 0x2C + (0x01 << 8) = 300.
                 int numSamples = inBufMax[0x04] + (inBufMax[0x05] << 8); // get the number of samples

@@ -438,7 +438,7 @@ namespace IXVOTIX
 				// flags. The trailing 0 and false fill the speed and flag slots that this mode
 				// does not use.
 				IoManager.DataPacket retVal = new IoManager.DataPacket(
-					(int)rxBuffer[0], (int)rxBuffer[1], 
+					rxBuffer[0], rxBuffer[1], 
 					retValChA0, retValChB0,
 					retValChC0, retValChD0,
 					Average_Ch_RawA, Average_Ch_RawB,
@@ -707,8 +707,8 @@ namespace IXVOTIX
 				persInt1 = 10 * (int)Math.Round((double)persInt1 / 10.0);
 				
 				IoManager.DataPacket retVal = new IoManager.DataPacket(
-					(int)rxBuffer[0],
-					(int)rxBuffer[1],
+					rxBuffer[0],
+					rxBuffer[1],
 					retValInterval,
 					retValChA0,
 					retValChB0,
@@ -909,8 +909,8 @@ namespace IXVOTIX
 				persInt1 = 10 * (int)Math.Round((double)persInt1 / 10.0);
 				
 				IoManager.DataPacket retVal = new IoManager.DataPacket(
-					(int)rxBuffer[0],
-					(int)rxBuffer[1],
+					rxBuffer[0],
+					rxBuffer[1],
 					retValInterval,
 					retValChA0,
 					retValChB0,

@@ -1271,7 +1271,8 @@ namespace IXVOTIX
 			{
 				// ...процедура закрытия соединения с устройством (один раз для всех POST)
 
-				FTDI.FT_Close(HandleFT);
+				if (!IsDemoMode)
+					FTDI.FT_Close(HandleFT);
 			}
 		}
 
