@@ -291,7 +291,7 @@ namespace IXVOTIX
         {
             IoCtrlPackage.SynchroWait = syncwait;
         }
-        public void SetIoSynchroWait(int syncdelay)
+        public void SetIoSynchroDelay(int syncdelay)
         {
             IoCtrlPackage.SynchroDelay = syncdelay;
         }
