@@ -65,7 +65,7 @@ namespace IXVOTIX.Tests
                 DeviceStatus.Device4Ch, DeviceStatus.Device4Ch,
                 DeviceStatus.None, DeviceStatus.None,
                 DeviceStatus.DeviceDemo, DeviceStatus.DeviceDemo,
-                DeviceStatus.None, DeviceStatus.None }, seen);
+                DeviceStatus.None, DeviceStatus.None }, seen.ToArray());
         }
     }
 }
