@@ -220,10 +220,10 @@ namespace IXVOTIX
                 case Keys.Up:
                 case Keys.Down:
                 case Keys.Space:
-                // These combined values are the numeric equivalents of Shift with PageUp,
-                // PageDown, End and Home, because the Keys flags overlap. For example,
-                // LButton|RButton|MButton|Space is 3|1|2|0x20, which is 0x23, the value of
-                // Keys.End.
+                // These combined values are the numeric equivalents of Shift with Right, Left,
+                // Up and Down, because the Keys flags overlap. For example,
+                // LButton|RButton|MButton|Space is 1|2|4|0x20, which is 0x27, the value of
+                // Keys.Right.
                 case Keys.LButton | Keys.RButton | Keys.MButton | Keys.Shift | Keys.Space:
                 case Keys.LButton | Keys.MButton | Keys.Shift | Keys.Space:
                 case Keys.RButton | Keys.MButton | Keys.Shift | Keys.Space:
