@@ -1,9 +1,114 @@
-using System.Windows.Forms;
+using System;
+using System.Drawing;
 
 namespace IXVOTIX
 {
-    // Placeholder until this family of graphics panels is written
-    public class PanelGraphicsSlowVariable2Ch : Panel { }
-    public class PanelGraphicsSlowVariable4Ch : Panel { }
-    public class PanelGraphicsSlowVariableDemo : Panel { }
+    /// <summary>
+    /// The slow-variable view: a trend of up to 500 points, one per packet (DataX[0], the mean of
+    /// a block), across the time span of the control panel; cleared on Start. It records the state
+    /// of its own variant's control panel only.
+    /// </summary>
+    public class PanelGraphicsSlowVariable : PanelGraphicsBase
+    {
+        #region Private data members
+
+        private const int ScreenPoints = 500;
+
+        private double[][] Points = { new double[ScreenPoints], new double[ScreenPoints], new double[ScreenPoints], new double[ScreenPoints] };
+        private int Count;
+
+        #endregion
+
+        #region Constructors
+
+        protected PanelGraphicsSlowVariable(int channelCount, Type controlPanelType, Type toolsPanelType)
+            : base(channelCount, controlPanelType, toolsPanelType)
+        {
+            EventManager.PanelControlSlowVariableSignalChanged += new SignalChangedEventHandler(EventManager_PanelControlSlowVariableSignalChanged);
+            EventManager.PanelControlSlowVariableActiveChanged += new ActiveChangedEventHandler(EventManager_PanelControlSlowVariableActiveChanged);
+            EventManager.PanelControlSlowVariableInvertChanged += new InvertChangedEventHandler(EventManager_PanelControlSlowVariableInvertChanged);
+            EventManager.SignalManagerMeasurementStart += new EventHandler(EventManager_SignalManagerMeasurementStart);
+            EventManager.SignalManagerMeasurementData += new MeasurementDataEventHandler(EventManager_SignalManagerMeasurementData);
+        }
+
+        #endregion
+
+        #region Protected Methods
+
+        protected override void DrawTraces(Graphics g, Rectangle r)
+        {
+            for (int i = 0; i < ChannelCount; i++)
+                if (IsActive[i])
+                {
+                    double[] shown = new double[Count];
+                    Array.Copy(Points[i], shown, Count);
+                    DrawTrace(g, r, i, shown, ScreenPoints);
+                }
+        }
+
+        #endregion
+
+        #region Private Methods
+
+        private void EventManager_PanelControlSlowVariableSignalChanged(object sender, SignalChangedEventArgs e)
+        {
+            if (IsOwnControl(sender))
+                SetSignal(e);
+        }
+
+        private void EventManager_PanelControlSlowVariableActiveChanged(object sender, ActiveChangedEventArgs e)
+        {
+            if (IsOwnControl(sender))
+                SetActive(e);
+        }
+
+        private void EventManager_PanelControlSlowVariableInvertChanged(object sender, InvertChangedEventArgs e)
+        {
+            if (IsOwnControl(sender))
+                SetInvert(e);
+        }
+
+        private void EventManager_SignalManagerMeasurementStart(object sender, EventArgs e)
+        {
+            if (IsEventHandlersEnabled)
+            {
+                Count = 0;
+                Invalidate();
+            }
+        }
+
+        private void EventManager_SignalManagerMeasurementData(object sender, MeasurementDataEventArgs e)
+        {
+            SignalPacket packet = e.Packet;
+            // AppSignalManager stops after 500 points.
+            if (!IsEventHandlersEnabled || packet == null || !packet.IsValid || Count == ScreenPoints)
+                return;
+            Points[0][Count] = packet.DataA[0];
+            Points[1][Count] = packet.DataB[0];
+            Points[2][Count] = packet.DataC[0];
+            Points[3][Count] = packet.DataD[0];
+            Count++;
+            Invalidate();
+        }
+
+        #endregion
+    }
+
+    public class PanelGraphicsSlowVariable2Ch : PanelGraphicsSlowVariable
+    {
+        public PanelGraphicsSlowVariable2Ch() : base(2, typeof(PanelControlSlowVariable2Ch), typeof(PanelToolsSlowVariable)) { }
+    }
+
+    public class PanelGraphicsSlowVariable4Ch : PanelGraphicsSlowVariable
+    {
+        public PanelGraphicsSlowVariable4Ch() : base(4, typeof(PanelControlSlowVariable4Ch), typeof(PanelToolsSlowVariable)) { }
+    }
+
+    public class PanelGraphicsSlowVariableDemo : PanelGraphicsSlowVariable
+    {
+        public PanelGraphicsSlowVariableDemo() : base(4, typeof(PanelControlSlowVariableDemo), typeof(PanelToolsSlowVariableDemo))
+        {
+            DemoMark = AppStrings.DemoText;
+        }
+    }
 }
