@@ -1,0 +1,127 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+namespace IXVOTIX.Tests
+{
+    // The main window as MainClass starts it, used as a person would through its menus.
+    public class AppMainFormTests
+    {
+        internal static AppMainForm Form;
+
+        internal static bool Pump(Func<bool> done)
+        {
+            Stopwatch sw = Stopwatch.StartNew();
+            while (!done() && sw.ElapsedMilliseconds < 15000)
+                Application.DoEvents();
+            return done();
+        }
+
+        internal static T Find<T>(Control c) where T : Control
+        {
+            return c as T ?? c.Controls.Cast<Control>().Select(Find<T>).FirstOrDefault(x => x != null);
+        }
+
+        internal static ToolStripMenuItem Item(string name)
+        {
+            return Find<MenuStrip>(Form).Items.Cast<ToolStripMenuItem>()
+                .SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>())
+                .SelectMany(m => new[] { m }.Concat(m.DropDownItems.OfType<ToolStripMenuItem>()))
+                .FirstOrDefault(m => m.Name == name);
+        }
+
+        public AppMainFormTests()
+        {
+            Environment.SetEnvironmentVariable("IXVOTIX_DEVICE", null);
+            if (Form != null)
+                return;
+            Registry.CurrentUser.DeleteSubKeyTree("Software\\" + AppMainForm.AppName, false);
+            Form = new AppMainForm();
+            Form.Show();
+        }
+
+        [Fact]
+        public void StartShowsMenusOscilloscopePanelsAndNoDevice()
+        {
+            foreach (string name in new[] { "miFileSaveScreen", "miFileExit", "miModesOscilloscope", "miModesStream",
+                "miModesSlowVariable", "miModesMultimeter", "miAutomotiveSparkscope", "miAutomotiveDistributor",
+                "miAutomotiveDIS_WS", "miAutomotiveDI_COP", "miSettingsDemo", "miSettingsLanguageEnglish",
+                "miSettingsLanguageBulgarian", "miSettingsPreferences", "miHelpHelp", "miHelpUserManual", "miHelpAbout" })
+                Assert.NotNull(Item(name));
+            Assert.True(Find<PanelControlOscilloscope4Ch>(Form) != null || Find<PanelControlOscilloscope2Ch>(Form) != null);
+            Assert.NotNull(Find<PanelToolsOscilloscope>(Form));
+            Assert.NotNull(Find<PanelGraphicsOscilloscope>(Form));
+            Assert.NotNull(Find<AppStatusBar>(Form));
+            // Device polling every 2 s finds no device.
+            Assert.True(Pump(() => !AppMainForm.IsDeviceConnected));
+        }
+
+        [Fact]
+        public void DemoSwitchesToDemoPanelsAndBack()
+        {
+            DeviceStatus status = DeviceStatus.None;
+            EventManager.SignalManagerDeviceChanged += (s, e) => status = e.Status;
+            Item("miSettingsDemo").PerformClick();
+            Assert.True(Pump(() => status == DeviceStatus.DeviceDemo));
+            Assert.True(AppMainForm.IsDemoMode && AppMainForm.IsDeviceConnected);
+            Assert.NotNull(Find<PanelControlOscilloscopeDemo>(Form));
+            Assert.NotNull(Find<PanelGraphicsOscilloscopeDemo>(Form));
+            Item("miSettingsDemo").PerformClick();
+            Assert.True(Pump(() => status == DeviceStatus.None));
+            Assert.Null(Find<PanelControlOscilloscopeDemo>(Form));
+        }
+
+        [Fact]
+        public void DeviceIsDetectedAndAboutShowsItsId()
+        {
+            Environment.SetEnvironmentVariable("IXVOTIX_DEVICE", "2");
+            Assert.True(Pump(() => AppMainForm.IsDeviceConnected));
+            Assert.Equal(Modification.Modification2Ch, AppMainForm.AppModification);
+            Assert.NotNull(Find<PanelControlOscilloscope2Ch>(Form));
+            Form about = (Form)typeof(AppMainForm).GetField("AboutBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
+            Assert.Matches(@"0002-[0-9A-F]{4}-[0-9A-F]{4}-[0-9A-F]{4}", string.Join(" ", about.Controls.Cast<Control>().Select(c => c.Text)));
+            Environment.SetEnvironmentVariable("IXVOTIX_DEVICE", null);
+        }
+    }
+
+    // Preferences and the settings saved on exit, in a process of their own as they end the window.
+    public class AppSettingsTests
+    {
+        [Fact]
+        public void PreferencesOkAppliesAndSettingsComeBackAtNextStart()
+        {
+            new AppMainFormTests();
+            bool changed = false;
+            EventManager.MainFormPreferencesChanged += (s, e) => changed = true;
+            Timer answer = new Timer { Interval = 200 };
+            answer.Tick += (s, e) =>
+            {
+                AppPreferences box = Application.OpenForms.OfType<AppPreferences>().FirstOrDefault(f => f.Visible);
+                if (box == null) return;
+                answer.Stop();
+                box.LineWidth = 4;
+                box.ColorA = Color.FromArgb(255, 1, 2, 3);
+                box.IsMultimeterDotMatrix = true;
+                box.AcceptButton.PerformClick();
+            };
+            answer.Start();
+            AppMainFormTests.Item("miSettingsPreferences").PerformClick();
+            Assert.True(changed);
+            Assert.Equal(4, AppMainForm.LineWidth);
+            Assert.Equal(Color.FromArgb(255, 1, 2, 3).ToArgb(), AppMainForm.ColorA.ToArgb());
+            Assert.True(AppMainForm.IsMultimeterDotMatrix);
+
+            // Exit writes the settings; the next start reads them.
+            AppMainFormTests.Form.Close();
+            typeof(AppMainForm).GetProperty("LineWidth").SetValue(null, 2);
+            new AppMainForm();
+            Assert.Equal(4, AppMainForm.LineWidth);
+            Registry.CurrentUser.DeleteSubKeyTree("Software\\" + AppMainForm.AppName, false);
+        }
+    }
+}
