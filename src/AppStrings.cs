@@ -663,5 +663,8 @@ namespace IXVOTIX
                                                                                                 default: return AppMainForm.AppName + " Help";  } } }
 
 
+        public static String IndicatorRPMUnitText      { get { switch (AppMainForm.AppLanguage) { case Language.English:    return "RPM";
+                                                                                                case Language.Bulgarian:  return "об/мин";
+                                                                                                default: return "RPM";  } } }
     }
 }

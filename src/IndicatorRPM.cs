@@ -39,7 +39,8 @@ namespace IXVOTIX
             using (Brush brush = new SolidBrush(AppMainForm.ColorMain))
             {
                 g.DrawString(RpmValue.ToString("0000"), font, brush, 2, 5);
-                g.DrawString("RPM", unitFont, brush, Width - 28, Height - 16);
+                string unit = AppStrings.IndicatorRPMUnitText;
+                g.DrawString(unit, unitFont, brush, Width - g.MeasureString(unit, unitFont).Width - 2, Height - 16);
             }
         }
     }
