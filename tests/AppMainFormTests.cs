@@ -7,33 +7,14 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
 
+using static IXVOTIX.Tests.TestHelpers;
+
 namespace IXVOTIX.Tests
 {
     // The main window as MainClass starts it, used as a person would through its menus.
     public class AppMainFormTests
     {
         internal static AppMainForm Form;
-
-        internal static bool Pump(Func<bool> done)
-        {
-            Stopwatch sw = Stopwatch.StartNew();
-            while (!done() && sw.ElapsedMilliseconds < 15000)
-                Application.DoEvents();
-            return done();
-        }
-
-        internal static T Find<T>(Control c) where T : Control
-        {
-            return c as T ?? c.Controls.Cast<Control>().Select(Find<T>).FirstOrDefault(x => x != null);
-        }
-
-        internal static ToolStripMenuItem Item(string name)
-        {
-            return Find<MenuStrip>(Form).Items.Cast<ToolStripMenuItem>()
-                .SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>())
-                .SelectMany(m => new[] { m }.Concat(m.DropDownItems.OfType<ToolStripMenuItem>()))
-                .FirstOrDefault(m => m.Name == name);
-        }
 
         public AppMainFormTests()
         {
@@ -52,7 +33,7 @@ namespace IXVOTIX.Tests
                 "miModesSlowVariable", "miModesMultimeter", "miAutomotiveSparkscope", "miAutomotiveDistributor",
                 "miAutomotiveDIS_WS", "miAutomotiveDI_COP", "miSettingsDemo", "miSettingsLanguageEnglish",
                 "miSettingsLanguageBulgarian", "miSettingsPreferences", "miHelpHelp", "miHelpUserManual", "miHelpAbout" })
-                Assert.NotNull(Item(name));
+                Assert.NotNull(Item(Form, name));
             Assert.True(Find<PanelControlOscilloscope4Ch>(Form) != null || Find<PanelControlOscilloscope2Ch>(Form) != null);
             Assert.NotNull(Find<PanelToolsOscilloscope>(Form));
             Assert.NotNull(Find<PanelGraphicsOscilloscope>(Form));
@@ -66,12 +47,12 @@ namespace IXVOTIX.Tests
         {
             DeviceStatus status = DeviceStatus.None;
             EventManager.SignalManagerDeviceChanged += (s, e) => status = e.Status;
-            Item("miSettingsDemo").PerformClick();
+            Item(Form, "miSettingsDemo").PerformClick();
             Assert.True(Pump(() => status == DeviceStatus.DeviceDemo));
             Assert.True(AppMainForm.IsDemoMode && AppMainForm.IsDeviceConnected);
             Assert.NotNull(Find<PanelControlOscilloscopeDemo>(Form));
             Assert.NotNull(Find<PanelGraphicsOscilloscopeDemo>(Form));
-            Item("miSettingsDemo").PerformClick();
+            Item(Form, "miSettingsDemo").PerformClick();
             Assert.True(Pump(() => status == DeviceStatus.None));
             Assert.Null(Find<PanelControlOscilloscopeDemo>(Form));
         }
@@ -110,7 +91,7 @@ namespace IXVOTIX.Tests
                 box.AcceptButton.PerformClick();
             };
             answer.Start();
-            AppMainFormTests.Item("miSettingsPreferences").PerformClick();
+            Item(AppMainFormTests.Form, "miSettingsPreferences").PerformClick();
             Assert.True(changed);
             Assert.Equal(4, AppMainForm.LineWidth);
             Assert.Equal(Color.FromArgb(255, 1, 2, 3).ToArgb(), AppMainForm.ColorA.ToArgb());

@@ -5,23 +5,14 @@ using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
+using static IXVOTIX.Tests.TestHelpers;
+
 namespace IXVOTIX.Tests
 {
     public class DeviceStandInTests
     {
         // The device stand-in (stubs/ftd2xx.c) reads this variable on every driver call.
         private const string DeviceVariable = "IXVOTIX_DEVICE";
-
-        private static bool PumpUntil(Func<bool> done, int timeoutMs)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);
-            while (!done() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            return done();
-        }
 
         [Fact]
         public void DetectsEachDeviceAndCapturesAnOscilloscopePacket()
@@ -44,13 +35,13 @@ namespace IXVOTIX.Tests
                     // Unplugged between the two devices, as the program only rereads a device
                     // after it was gone.
                     Environment.SetEnvironmentVariable(DeviceVariable, null);
-                    Assert.True(PumpUntil(() => status == DeviceStatus.None, 6000));
+                    Assert.True(Pump(() => status == DeviceStatus.None, 6000));
                     Environment.SetEnvironmentVariable(DeviceVariable, device.Item1);
-                    Assert.True(PumpUntil(() => status == device.Item2, 6000), "not detected: " + device.Item2);
+                    Assert.True(Pump(() => status == device.Item2, 6000), "not detected: " + device.Item2);
 
                     packet = null;
                     startStop.Invoke(manager, new object[] { null, new StartStopClickEventArgs(true) });
-                    Assert.True(PumpUntil(() => packet != null, 5000), "no packet");
+                    Assert.True(Pump(() => packet != null, 5000), "no packet");
                     startStop.Invoke(manager, new object[] { null, new StartStopClickEventArgs(false) });
                     Assert.True(packet.IsValid);
                     Assert.Equal(500, packet.DataA.Length);

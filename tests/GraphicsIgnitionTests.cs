@@ -6,30 +6,13 @@ using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
+using static IXVOTIX.Tests.TestHelpers;
+
 namespace IXVOTIX.Tests
 {
     public class GraphicsIgnitionTests
     {
-        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
         static AppMainForm Form;
-
-        static bool Pump(Func<bool> done)
-        {
-            Stopwatch sw = Stopwatch.StartNew();
-            while (!done() && sw.ElapsedMilliseconds < 15000)
-                Application.DoEvents();
-            return done();
-        }
-
-        static T Find<T>(Control c) where T : Control
-        {
-            return c as T ?? c.Controls.Cast<Control>().Select(Find<T>).FirstOrDefault(x => x != null);
-        }
-
-        static void Click(string item)
-        {
-            Find<MenuStrip>(Form).Items.Cast<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>()).First(m => m.Name == item).PerformClick();
-        }
 
         // Bounding box of each cylinder's colour when the view draws its traces.
         static Rectangle?[] Boxes(Control view, Rectangle r, int n)
@@ -56,10 +39,10 @@ namespace IXVOTIX.Tests
             {
                 Form = new AppMainForm();
                 Form.Show();
-                Click("miSettingsDemo");
+                Item(Form, "miSettingsDemo").PerformClick();
                 Assert.True(Pump(() => AppMainForm.IsDemoMode));
             }
-            Click(menuItem);
+            Item(Form, menuItem).PerformClick();
             TView view = Find<TView>(Form);
             TTools tools = Find<TTools>(Form);
             Button start = (Button)typeof(TTools).GetField("ButtonStartStop", Any).GetValue(tools);

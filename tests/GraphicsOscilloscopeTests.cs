@@ -6,33 +6,15 @@ using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Xunit;
 
+using static IXVOTIX.Tests.TestHelpers;
+
 namespace IXVOTIX.Tests
 {
     public class GraphicsOscilloscopeTests
     {
-        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
-
-        static object Get(object o, string name)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, Any);
-                if (f != null) return f.GetValue(o);
-                PropertyInfo p = t.GetProperty(name, Any);
-                if (p != null) return p.GetValue(o);
-            }
-            throw new MissingMemberException(name);
-        }
-
         static void Call(object o, string name, params object[] args)
         {
             o.GetType().GetMethod(name, Any).Invoke(o, args);
-        }
-
-        // Raises an EventManager event as the given control/tools panel would.
-        static void Raise(string handler, object sender, EventArgs e)
-        {
-            typeof(EventManager).GetMethod(handler, Any).Invoke(null, new object[] { sender, e });
         }
 
         static void Drag(Control c, Point from, Point to)
@@ -40,14 +22,6 @@ namespace IXVOTIX.Tests
             Call(c, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
             Call(c, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
             Call(c, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
-        }
-
-        static bool Pump(Func<bool> done)
-        {
-            Stopwatch sw = Stopwatch.StartNew();
-            while (!done() && sw.ElapsedMilliseconds < 15000)
-                Application.DoEvents();
-            return done();
         }
 
         [Fact]

@@ -6,36 +6,12 @@ using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Xunit;
 
+using static IXVOTIX.Tests.TestHelpers;
+
 namespace IXVOTIX.Tests
 {
     public class GraphicsSparkscopeTests
     {
-        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
-
-        static object Get(object o, string name)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, Any);
-                if (f != null) return f.GetValue(o);
-            }
-            return o.GetType().GetProperty(name, Any).GetValue(o);
-        }
-
-        // Raises an EventManager event as the program's panels/menu would.
-        static void Raise(string handler, object sender, EventArgs e)
-        {
-            typeof(EventManager).GetMethod(handler, Any).Invoke(null, new object[] { sender, e });
-        }
-
-        static bool Pump(Func<bool> done)
-        {
-            Stopwatch sw = Stopwatch.StartNew();
-            while (!done() && sw.ElapsedMilliseconds < 15000)
-                Application.DoEvents();
-            return done();
-        }
-
         static void Capture(object control, object tools, SynchroMode mode)
         {
             Raise("PanelControlSparkscope_SynchroChanged", control, new SynchroChangedEventArgs(mode, SynchroChannel.A, true, true, true, true, 0, 0));

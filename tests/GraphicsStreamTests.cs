@@ -7,36 +7,12 @@ using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Xunit;
 
+using static IXVOTIX.Tests.TestHelpers;
+
 namespace IXVOTIX.Tests
 {
     public class GraphicsStreamTests
     {
-        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
-
-        static object Get(object o, string name)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, Any);
-                if (f != null) return f.GetValue(o);
-            }
-            throw new MissingMemberException(name);
-        }
-
-        // Raises an EventManager event as the given control/tools panel would.
-        static void Raise(string handler, object sender, EventArgs e)
-        {
-            typeof(EventManager).GetMethod(handler, Any).Invoke(null, new object[] { sender, e });
-        }
-
-        static bool Pump(Func<bool> done)
-        {
-            Stopwatch sw = Stopwatch.StartNew();
-            while (!done() && sw.ElapsedMilliseconds < 20000)
-                Application.DoEvents();
-            return done();
-        }
-
         // The program's graphics panel and signal manager on the demo device, in the given mode,
         // once the demo variant of that mode's view is shown.
         static Control Show(string mode, string view)
