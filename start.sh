@@ -1,9 +1,9 @@
 #!/usr/bin/env bash
-# Builds the program if needed and starts it under Xvfb from its output folder, where the user
+# Builds the program (incrementally) and starts it under Xvfb from its output folder, where the user
 # manuals and the device stand-in are. IXVOTIX_DEVICE=none|2|4 chooses the stand-in device.
 set -euo pipefail
 cd "$(dirname "$0")"
-[ -f bin/IXVOTIX.exe ] || dotnet build IXVOTIX.csproj -nologo -v q
+dotnet build IXVOTIX.csproj -nologo -v q > /dev/null
 cd bin
 export MONO_IOMAP=all
 exec xvfb-run -a -s "-screen 0 1280x800x24" mono IXVOTIX.exe "$@"
