@@ -16,52 +16,12 @@ namespace IXVOTIX
         {
             IsTriggerMarkersEnabled = true;
 
-            EventManager.PanelControlOscilloscopeSignalChanged += new SignalChangedEventHandler(EventManager_PanelControlOscilloscopeSignalChanged);
-            EventManager.PanelControlOscilloscopeActiveChanged += new ActiveChangedEventHandler(EventManager_PanelControlOscilloscopeActiveChanged);
-            EventManager.PanelControlOscilloscopeInvertChanged += new InvertChangedEventHandler(EventManager_PanelControlOscilloscopeInvertChanged);
-            EventManager.PanelControlOscilloscopeSynchroChanged += new SynchroChangedEventHandler(EventManager_PanelControlOscilloscopeSynchroChanged);
-            EventManager.PanelToolsOscilloscopePhaseClick += new EventHandler(EventManager_PanelToolsOscilloscopePhaseClick);
-            EventManager.SignalManagerMeasurementData += new MeasurementDataEventHandler(EventManager_SignalManagerMeasurementData);
-        }
-
-        #endregion
-
-        #region Private Methods
-
-        private void EventManager_PanelControlOscilloscopeSignalChanged(object sender, SignalChangedEventArgs e)
-        {
-            if (IsOwnControl(sender))
-                SetSignal(e);
-        }
-
-        private void EventManager_PanelControlOscilloscopeActiveChanged(object sender, ActiveChangedEventArgs e)
-        {
-            if (IsOwnControl(sender))
-                SetActive(e);
-        }
-
-        private void EventManager_PanelControlOscilloscopeInvertChanged(object sender, InvertChangedEventArgs e)
-        {
-            if (IsOwnControl(sender))
-                SetInvert(e);
-        }
-
-        private void EventManager_PanelControlOscilloscopeSynchroChanged(object sender, SynchroChangedEventArgs e)
-        {
-            if (IsOwnControl(sender))
-                SetSynchro(e);
-        }
-
-        private void EventManager_PanelToolsOscilloscopePhaseClick(object sender, EventArgs e)
-        {
-            if (IsEventHandlersEnabled && IsOwnTools(sender))
-                TogglePhaseMarkers();
-        }
-
-        private void EventManager_SignalManagerMeasurementData(object sender, MeasurementDataEventArgs e)
-        {
-            if (IsEventHandlersEnabled)
-                SetTraces(e.Packet);
+            EventManager.PanelControlOscilloscopeSignalChanged += (s, e) => { if (IsOwnControl(s)) SetSignal(e); };
+            EventManager.PanelControlOscilloscopeActiveChanged += (s, e) => { if (IsOwnControl(s)) SetActive(e); };
+            EventManager.PanelControlOscilloscopeInvertChanged += (s, e) => { if (IsOwnControl(s)) SetInvert(e); };
+            EventManager.PanelControlOscilloscopeSynchroChanged += (s, e) => { if (IsOwnControl(s)) SetSynchro(e); };
+            EventManager.PanelToolsOscilloscopePhaseClick += (s, e) => { if (IsEventHandlersEnabled && IsOwnTools(s)) TogglePhaseMarkers(); };
+            EventManager.SignalManagerMeasurementData += (s, e) => { if (IsEventHandlersEnabled) SetTraces(e.Packet); };
         }
 
         #endregion

@@ -24,9 +24,9 @@ namespace IXVOTIX
         protected PanelGraphicsSlowVariable(int channelCount, Type controlPanelType, Type toolsPanelType)
             : base(channelCount, controlPanelType, toolsPanelType)
         {
-            EventManager.PanelControlSlowVariableSignalChanged += new SignalChangedEventHandler(EventManager_PanelControlSlowVariableSignalChanged);
-            EventManager.PanelControlSlowVariableActiveChanged += new ActiveChangedEventHandler(EventManager_PanelControlSlowVariableActiveChanged);
-            EventManager.PanelControlSlowVariableInvertChanged += new InvertChangedEventHandler(EventManager_PanelControlSlowVariableInvertChanged);
+            EventManager.PanelControlSlowVariableSignalChanged += (s, e) => { if (IsOwnControl(s)) SetSignal(e); };
+            EventManager.PanelControlSlowVariableActiveChanged += (s, e) => { if (IsOwnControl(s)) SetActive(e); };
+            EventManager.PanelControlSlowVariableInvertChanged += (s, e) => { if (IsOwnControl(s)) SetInvert(e); };
             EventManager.SignalManagerMeasurementStart += new EventHandler(EventManager_SignalManagerMeasurementStart);
             EventManager.SignalManagerMeasurementData += new MeasurementDataEventHandler(EventManager_SignalManagerMeasurementData);
         }
@@ -49,24 +49,6 @@ namespace IXVOTIX
         #endregion
 
         #region Private Methods
-
-        private void EventManager_PanelControlSlowVariableSignalChanged(object sender, SignalChangedEventArgs e)
-        {
-            if (IsOwnControl(sender))
-                SetSignal(e);
-        }
-
-        private void EventManager_PanelControlSlowVariableActiveChanged(object sender, ActiveChangedEventArgs e)
-        {
-            if (IsOwnControl(sender))
-                SetActive(e);
-        }
-
-        private void EventManager_PanelControlSlowVariableInvertChanged(object sender, InvertChangedEventArgs e)
-        {
-            if (IsOwnControl(sender))
-                SetInvert(e);
-        }
 
         private void EventManager_SignalManagerMeasurementStart(object sender, EventArgs e)
         {

@@ -29,9 +29,9 @@ namespace IXVOTIX
         protected PanelGraphicsStream(int channelCount, Type controlPanelType, Type toolsPanelType)
             : base(channelCount, controlPanelType, toolsPanelType)
         {
-            EventManager.PanelControlStreamSignalChanged += new SignalChangedEventHandler(EventManager_PanelControlStreamSignalChanged);
-            EventManager.PanelControlStreamActiveChanged += new ActiveChangedEventHandler(EventManager_PanelControlStreamActiveChanged);
-            EventManager.PanelControlStreamInvertChanged += new InvertChangedEventHandler(EventManager_PanelControlStreamInvertChanged);
+            EventManager.PanelControlStreamSignalChanged += (s, e) => { if (IsOwnControl(s)) SetSignal(e); };
+            EventManager.PanelControlStreamActiveChanged += (s, e) => { if (IsOwnControl(s)) SetActive(e); };
+            EventManager.PanelControlStreamInvertChanged += (s, e) => { if (IsOwnControl(s)) SetInvert(e); };
             EventManager.PanelToolsStreamFlowChanged += new FlowChangedEventHandler(EventManager_PanelToolsStreamFlowChanged);
             EventManager.SignalManagerMeasurementStart += new EventHandler(EventManager_SignalManagerMeasurementStart);
             EventManager.SignalManagerMeasurementStop += new EventHandler(EventManager_SignalManagerMeasurementStop);
@@ -65,24 +65,6 @@ namespace IXVOTIX
             for (int i = 0; i < n; i++)
                 shown[i] = Samples[channel][(Count - n + i) % ScreenPoints];
             return shown;
-        }
-
-        private void EventManager_PanelControlStreamSignalChanged(object sender, SignalChangedEventArgs e)
-        {
-            if (IsOwnControl(sender))
-                SetSignal(e);
-        }
-
-        private void EventManager_PanelControlStreamActiveChanged(object sender, ActiveChangedEventArgs e)
-        {
-            if (IsOwnControl(sender))
-                SetActive(e);
-        }
-
-        private void EventManager_PanelControlStreamInvertChanged(object sender, InvertChangedEventArgs e)
-        {
-            if (IsOwnControl(sender))
-                SetInvert(e);
         }
 
         private void EventManager_PanelToolsStreamFlowChanged(object sender, FlowChangedEventArgs e)
