@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -68,9 +70,56 @@ namespace IXVOTIX.Tests
             Assert.Matches(@"0002-[0-9A-F]{4}-[0-9A-F]{4}-[0-9A-F]{4}", string.Join(" ", about.Controls.Cast<Control>().Select(c => c.Text)));
             Environment.SetEnvironmentVariable("IXVOTIX_DEVICE", null);
         }
+
+        [Fact]
+        public void SaveScreenWritesPngOfTheWindowOrSaysItCannot()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            string file = Path.Combine(folder, "screen.png"), missing = Path.Combine(folder, "none", "screen.png");
+
+            AnswerSaveDialog(file);
+            Item(Form, "miFileSaveScreen").PerformClick();
+            using (Image png = Image.FromFile(file))
+            {
+                Assert.Equal(ImageFormat.Png.Guid, png.RawFormat.Guid);
+                Assert.Equal(Form.Size, png.Size);
+            }
+
+            string message = null;
+            AnswerSaveDialog(missing);
+            Answer("MessageBoxForm", f => { message = (string)Get(f, "msgbox_text"); f.DialogResult = DialogResult.OK; });
+            Item(Form, "miFileSaveScreen").PerformClick();
+            Assert.Equal("File cannot be saved!", message);
+            Assert.False(File.Exists(missing));
+            Directory.Delete(folder, true);
+        }
+
+        // Types the name into Mono's save dialog and presses its Save button.
+        static void AnswerSaveDialog(string fileName)
+        {
+            Answer("DialogForm", f =>
+            {
+                object dialog = Get(f, "owner");
+                ((ComboBox)Get(dialog, "fileNameComboBox")).Text = fileName;
+                ((Button)Get(dialog, "openSaveButton")).PerformClick();
+            });
+        }
+
+        [Fact]
+        public void HelpOpensOnThePageOfTheCurrentMode()
+        {
+            Item(Form, "miModesMultimeter").PerformClick();
+            Item(Form, "miHelpHelp").PerformClick();
+            Form help = (Form)Get(Form, "HelpBox");
+            Assert.True(help.Visible);
+            Assert.Equal("HelpMultimeter_en", ((Delegate)Get(help, "DrawHandler")).Method.Name);
+            help.Close();
+            Item(Form, "miModesOscilloscope").PerformClick();
+        }
     }
 
-    // Preferences and the settings saved on exit, in a process of their own as they end the window.
+    // Preferences, language and the settings saved on exit, in a process of their own as they end the window.
     public class AppSettingsTests
     {
         [Fact]
@@ -79,18 +128,14 @@ namespace IXVOTIX.Tests
             new AppMainFormTests();
             bool changed = false;
             EventManager.MainFormPreferencesChanged += (s, e) => changed = true;
-            Timer answer = new Timer { Interval = 200 };
-            answer.Tick += (s, e) =>
+            Answer(nameof(AppPreferences), f =>
             {
-                AppPreferences box = Application.OpenForms.OfType<AppPreferences>().FirstOrDefault(f => f.Visible);
-                if (box == null) return;
-                answer.Stop();
+                AppPreferences box = (AppPreferences)f;
                 box.LineWidth = 4;
                 box.ColorA = Color.FromArgb(255, 1, 2, 3);
                 box.IsMultimeterDotMatrix = true;
                 box.AcceptButton.PerformClick();
-            };
-            answer.Start();
+            });
             Item(AppMainFormTests.Form, "miSettingsPreferences").PerformClick();
             Assert.True(changed);
             Assert.Equal(4, AppMainForm.LineWidth);
@@ -102,6 +147,33 @@ namespace IXVOTIX.Tests
             typeof(AppMainForm).GetProperty("LineWidth").SetValue(null, 2);
             new AppMainForm();
             Assert.Equal(4, AppMainForm.LineWidth);
+            Registry.CurrentUser.DeleteSubKeyTree("Software\\" + AppMainForm.AppName, false);
+        }
+
+        [Fact]
+        public void LanguageCancelKeepsItAndChosenLanguageComesBackAtNextStart()
+        {
+            // The OK branch ends the program and starts a new one, so only Cancel is taken here.
+            Registry.CurrentUser.DeleteSubKeyTree("Software\\" + AppMainForm.AppName, false);
+            AppMainForm form = new AppMainForm();
+            form.Show();
+            string prompt = null;
+            Answer("MessageBoxForm", f => { prompt = (string)Get(f, "msgbox_text"); f.DialogResult = DialogResult.Cancel; });
+            Item(form, "miSettingsLanguageBulgarian").PerformClick();
+            Assert.StartsWith("Искате ли", prompt);
+            Assert.Equal(Language.English, AppMainForm.AppLanguage);
+            Assert.True(Item(form, "miSettingsLanguageEnglish").Checked);
+            Assert.False(Item(form, "miSettingsLanguageBulgarian").Checked);
+
+            // What OK sets is saved when the window closes; the next start reads it.
+            AppMainForm.AppLanguage = Language.Bulgarian;
+            form.Close();
+            AppMainForm.AppLanguage = Language.English;
+            form = new AppMainForm();
+            Assert.Equal(Language.Bulgarian, AppMainForm.AppLanguage);
+            Assert.Equal("Запис екран...", Item(form, "miFileSaveScreen").Text);
+            Assert.True(Item(form, "miSettingsLanguageBulgarian").Checked);
+            AppMainForm.AppLanguage = Language.English;
             Registry.CurrentUser.DeleteSubKeyTree("Software\\" + AppMainForm.AppName, false);
         }
     }

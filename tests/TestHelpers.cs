@@ -32,6 +32,21 @@ namespace IXVOTIX.Tests
             return c.Controls.Cast<Control>().Select(x => Find(x, match)).FirstOrDefault(x => x != null);
         }
 
+        // Answers, from a Timer, the first visible window whose class has the name (a modal dialog or
+        // message box, such as Mono's CommonDialog+DialogForm or MessageBox+MessageBoxForm).
+        internal static void Answer(string formClass, Action<Form> answer)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == formClass);
+                if (form == null) return;
+                timer.Stop();
+                answer(form);
+            };
+            timer.Start();
+        }
+
         // A menu item of the main window by name.
         internal static ToolStripMenuItem Item(Control form, string name)
         {
