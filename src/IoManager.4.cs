@@ -44,8 +44,10 @@ namespace IXVOTIX
 		        // The sample count per channel is a little-endian 16-bit value in bytes 4 and 5.
 		        // For example, bytes 0x10, 0x01 give 272.
 		        var v = resultArray[4] + resultArray[5] * 256;
-		        // At least two samples are always allocated, even when the device reports 0 or 1.
+		        // At least two samples are always allocated, even when the device reports 0 or 1, and
+		        // at most the 500 whose 8-byte records fit in the reply after its 96-byte header.
 		        if (v < 2) { v = 2; }
+		        if (v > (int)(cmdRx - 96) / 8) { v = (int)(cmdRx - 96) / 8; }
 
 		        var Array_A = new double[v];
 		        var Array_B = new double[v];
