@@ -1579,6 +1579,7 @@ namespace IXVOTIX
 				Mode = SynchroMode.Auto;
 				Channel = SynchroChannel.A;
 				IsFrontA = true;
+				IsFrontB = true;
 				Holdoff = 0;
 				Wait = 0;
 
@@ -1586,6 +1587,7 @@ namespace IXVOTIX
 				CbSyncMode.SelectedIndex = 0;
 				CbSyncChannel.SelectedIndex = 0;
 				RbFrontA.Checked = true;
+				RbFrontB.Checked = true;
 				TrbHoldoff.Value = 0;
 				TrbWait.Value = 0;
 			}
