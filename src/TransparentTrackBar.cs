@@ -29,7 +29,7 @@ namespace IXVOTIX {
                         // Ticks are spread over the current AxisLength, so set Size before
                         // TickCount. Example: width 150 gives AxisLength 128, and 5 ticks land at
                         // x = 8, 40, 72, 104, 136.
-                        Ticks[intValueImage].Location = new Point(intValueImage * AxisLength / (value - 1) + 8, 20);
+                        Ticks[intValueImage].Location = new Point(intValueImage * AxisLength / Math.Max(value - 1, 1) + 8, 20);
                         this.Controls.Add(Ticks[intValueImage]);
                     }                   
                 }else {
