@@ -94,6 +94,8 @@ namespace IXVOTIX
                     // reports 0 or 1.
                     if (dataSize < 2)
                         dataSize = 2;
+                    if (dataSize > (RX_Buf.Length - 96) / 8)
+                        dataSize = (RX_Buf.Length - 96) / 8;
                     double[] SampleA = new double[dataSize];
                     double[] SampleB = new double[dataSize];
                     double[] SampleC = new double[dataSize];
@@ -116,9 +118,7 @@ namespace IXVOTIX
                             // Channels A, B, C and D are little-endian 16-bit words at record
                             // offsets 0, 2, 4 and 6. For example, i = 2 reads A from bytes 112 and
                             // 113. Indexing reaches 8*i+103, so the 4096-byte buffer holds at most
-                            // 500 records (i up to 499). A larger dataSize throws
-                            // IndexOutOfRangeException, which reaches the caller through the
-                            // rethrow.
+                            // 500 records (i up to 499), which is where dataSize is capped.
                             for (int i = 0; i < SampleA.Length; i++)
                             {
                                 SampleA[i] = RX_Buf[(8 * i) + 96] + (RX_Buf[(8 * i) + 97] << 8);

@@ -145,6 +145,8 @@ namespace IXVOTIX
                 // channel unread, so all four arrays in the packet always have the same length.
                 if (numSamples < 2)           // 2 is minimal for single-step trigger issue.
                     numSamples = 2;
+                if (numSamples > (int)(bytesRecv - 0x60) / 8)
+                    numSamples = (int)(bytesRecv - 0x60) / 8;
                 double[] bufChA = new double[numSamples];    // channel data buffer
                 double[] bufChB = new double[numSamples];    // channel data buffer
                 double[] bufChC = new double[numSamples];    // channel data buffer

@@ -578,6 +578,7 @@ namespace IXVOTIX
 				int NumFullPackedReceived = rxBuffer[4] + (rxBuffer[5] << 8);
 				
 				if (NumFullPackedReceived < 2) { NumFullPackedReceived = 2; }
+				if (NumFullPackedReceived > (int)(RxPipe - 96) / 8) { NumFullPackedReceived = (int)(RxPipe - 96) / 8; }
 				
 				double[] retValInterval = new double[NumFullPackedReceived];
 				double[] retValChA0 = new double[NumFullPackedReceived];
@@ -787,6 +788,7 @@ namespace IXVOTIX
 				int NumFullPackedReceived = rxBuffer[4] + (rxBuffer[5] << 8);
 				
 				if (NumFullPackedReceived < 2) { NumFullPackedReceived = 2; }
+				if (NumFullPackedReceived > (int)(RxPipe - 96) / 8) { NumFullPackedReceived = (int)(RxPipe - 96) / 8; }
 				
 				double[] retValInterval = new double[NumFullPackedReceived];
 				double[] retValChA0 = new double[NumFullPackedReceived];

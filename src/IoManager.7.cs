@@ -772,7 +772,7 @@ namespace IXVOTIX
                 double[] dataChannel3;
                 // Bytes 4..5 give the little-endian sample count per channel. At least two samples
                 // are always allocated so the trim step below cannot produce a negative length.
-                for (packetAch = respond[4] + (respond[5] << 8), packetAch0 = (packetAch < 2 ? 2 : packetAch),
+                for (packetAch = respond[4] + (respond[5] << 8), packetAch0 = (packetAch < 2 ? 2 : Math.Min(packetAch, (int)(numBytesRequestedToRead - 96) / 8)),
                     dataChannel0 = new double[packetAch0], dataChannel1 = new double[packetAch0],
                     dataChannel2 = new double[packetAch0], dataChannel3 = new double[packetAch0],
                     packetAch = 0; packetAch < dataChannel0.Length; packetAch++)
@@ -788,8 +788,8 @@ namespace IXVOTIX
                 for (packetAch = 0; packetAch < dataChannel0.Length; packetAch++)
                 {
                    // Samples start at byte 96 and are interleaved as four 16-bit little-endian
-                   // words per time step, 8 bytes each. Step i of channel 0 is at 96+8i. With 4096
-                   // bytes read, more than 500 samples would index past the buffer and throw.
+                   // words per time step, 8 bytes each. Step i of channel 0 is at 96+8i, so the
+                   // 4096 bytes read hold at most the 500 samples the count is capped at.
                    dataChannel0[packetAch] = respond[8 * packetAch + 96] + (respond[8 * packetAch + 97] << 8);
                    dataChannel1[packetAch] = respond[8 * packetAch + 98] + (respond[8 * packetAch + 99] << 8);
                    dataChannel2[packetAch] = respond[8 * packetAch + 100] + (respond[8 * packetAch + 101] << 8);

@@ -559,6 +559,8 @@ namespace IXVOTIX
                 int dLength                   = buffRead[4] + (buffRead[5] << 8);
                 if (dLength < 2)
                     dLength = 2;
+                if (dLength > (int)(buffHLength - 96) / 8)
+                    dLength = (int)(buffHLength - 96) / 8;
                 double[] vData_CaC            = new double[dLength];
                 double[] iData_CaC            = new double[dLength];
                 double[] vData_CbD            = new double[dLength];
