@@ -475,6 +475,8 @@ namespace IXVOTIX {
             // result stay silent.
             if (newStatus != DeviceStatus) {
                 DeviceStatus = newStatus;
+                // Raised twice: the panels that the first raise attaches ignored it while they were
+                // detached, and take the new status from the second.
                 OnDeviceChanged(new DeviceChangedEventArgs(DeviceStatus, deviceNumber));
                 OnDeviceChanged(new DeviceChangedEventArgs(DeviceStatus, deviceNumber));
             }
