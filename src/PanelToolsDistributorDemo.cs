@@ -324,34 +324,34 @@ namespace IXVOTIX
                 // gaining it. Filtering on Checked raises ViewChanged once per switch, not twice.
                 if (rb.Checked)
                 {
-                    CylViewMode e1 = CylViewMode.Parade;
+                    CylViewMode viewMode = CylViewMode.Parade;
                     // Keyed on the control Name, so renaming a radio button without updating this
                     // switch silently falls back to Parade.
                     switch (rb.Name)
                     {
                         case "RbParade":
-                            e1 = CylViewMode.Parade;
+                            viewMode = CylViewMode.Parade;
                             break;
                         case "RbRaster":
-                            e1 = CylViewMode.Raster;
+                            viewMode = CylViewMode.Raster;
                             break;
                         case "RbOverlay":
-                            e1 = CylViewMode.Overlay;
+                            viewMode = CylViewMode.Overlay;
                             break;
                         case "RbSingle1":
-                            e1 = CylViewMode.Single1;
+                            viewMode = CylViewMode.Single1;
                             break;
                         case "RbSingle2":
-                            e1 = CylViewMode.Single2;
+                            viewMode = CylViewMode.Single2;
                             break;
                         case "RbSingle3":
-                            e1 = CylViewMode.Single3;
+                            viewMode = CylViewMode.Single3;
                             break;
                         case "RbSingle4":
-                            e1 = CylViewMode.Single4;
+                            viewMode = CylViewMode.Single4;
                             break;
                     }
-                    OnViewChanged(new ViewChangedEventArgs(e1));
+                    OnViewChanged(new ViewChangedEventArgs(viewMode));
                 }
             }
         }

@@ -45,7 +45,7 @@ namespace IXVOTIX
             ButtonSaveScreen = new Button();
             ButtonHelp = new Button();
 
-            ToolTip toolTipStartStop = new ToolTip();
+            ToolTip toolTip = new ToolTip();
 
             // Resources are resolved relative to this type's namespace, so the images must be
             // embedded under the same path as for the non-demo panel.
@@ -70,11 +70,11 @@ namespace IXVOTIX
             ButtonStartStop.Click += new EventHandler(ButtonStartStop_Click);
             ButtonStartStop.MouseEnter += delegate(object sender, EventArgs e)
             {
-                toolTipStartStop.SetToolTip(ButtonStartStop, AppStrings.PanelToolsButtonStartStopTtText); 
+                toolTip.SetToolTip(ButtonStartStop, AppStrings.PanelToolsButtonStartStopTtText); 
             };
             ButtonStartStop.MouseLeave += delegate(object sender, EventArgs e)
             {
-                toolTipStartStop.SetToolTip(ButtonStartStop, null);
+                toolTip.SetToolTip(ButtonStartStop, null);
             };
             //
             // UndoRedoPanel
@@ -93,11 +93,11 @@ namespace IXVOTIX
             ButtonPhase.Click += new EventHandler(ButtonPhase_Click);
             ButtonPhase.MouseEnter += delegate(object sender, EventArgs e)
             {
-                toolTipStartStop.SetToolTip(ButtonPhase, AppStrings.PanelToolsButtonPhaseTtText);
+                toolTip.SetToolTip(ButtonPhase, AppStrings.PanelToolsButtonPhaseTtText);
             };
             ButtonPhase.MouseLeave += delegate(object sender, EventArgs e)
             {
-                toolTipStartStop.SetToolTip(ButtonPhase, null);
+                toolTip.SetToolTip(ButtonPhase, null);
             };
             //
             // ButtonSaveScreen
@@ -108,11 +108,11 @@ namespace IXVOTIX
             ButtonSaveScreen.Click += new EventHandler(ButtonSaveScreen_Click);
             ButtonSaveScreen.MouseEnter += delegate(object sender, EventArgs e)
             {
-                toolTipStartStop.SetToolTip(ButtonSaveScreen, AppStrings.PanelToolsButtonSaveScreenTtText);
+                toolTip.SetToolTip(ButtonSaveScreen, AppStrings.PanelToolsButtonSaveScreenTtText);
             };
             ButtonSaveScreen.MouseLeave += delegate(object sender, EventArgs e)
             {
-                toolTipStartStop.SetToolTip(ButtonSaveScreen, null);
+                toolTip.SetToolTip(ButtonSaveScreen, null);
             };
             //
             // ButtonHelp
@@ -123,11 +123,11 @@ namespace IXVOTIX
             ButtonHelp.Click += new EventHandler(ButtonHelp_Click);
             ButtonHelp.MouseEnter += delegate(object sender, EventArgs e)
             {
-                toolTipStartStop.SetToolTip(ButtonHelp, AppStrings.PanelToolsButtonHelpTtText);
+                toolTip.SetToolTip(ButtonHelp, AppStrings.PanelToolsButtonHelpTtText);
             };
             ButtonHelp.MouseLeave += delegate(object sender, EventArgs e)
             {
-                toolTipStartStop.SetToolTip(ButtonHelp, null);
+                toolTip.SetToolTip(ButtonHelp, null);
             };
             //
             // PanelToolsSparkscopeDemo
