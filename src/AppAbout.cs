@@ -14,7 +14,7 @@ namespace IXVOTIX
     public AppAbout()
       {
       // Create controls
-      PictureBox ppePicture = new PictureBox();
+      PictureBox pbPicture = new PictureBox();
       LinkLabel llWebLink = new LinkLabel();
       // The device ID label is a member so the device change handler can rewrite its text after
       // construction.
@@ -22,9 +22,9 @@ namespace IXVOTIX
       Button btnOk = new Button();
 
       // Setup picture control
-      ppePicture.Image = new Bitmap(typeof(AppAbout), "Pictures.Car96.png");
-      ppePicture.ClientSize = new Size(96, 96);
-      ppePicture.Location = new Point(20, 16);
+      pbPicture.Image = new Bitmap(typeof(AppAbout), "Pictures.Car96.png");
+      pbPicture.ClientSize = new Size(96, 96);
+      pbPicture.Location = new Point(20, 16);
 
       // Setup link label control
       llWebLink.Text = "www.scopetools.example";
@@ -64,7 +64,7 @@ namespace IXVOTIX
       EventManager.SignalManagerDeviceChanged += new DeviceChangedEventHandler(EventManager_SignalManagerDeviceChanged);
 
       // Add child controls into client window
-      Controls.Add(ppePicture);
+      Controls.Add(pbPicture);
       Controls.Add(llWebLink);
       Controls.Add(LabelDeviceNumber);
       Controls.Add(btnOk);

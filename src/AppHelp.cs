@@ -293,8 +293,7 @@ namespace IXVOTIX
             string title = "Oscilloscope (Lab Scope)";
             // measure title string
             float titleWidth;
-            SizeF sFormat = g.MeasureString(title, FontTitle);
-            titleWidth = sFormat.Width;
+            titleWidth = g.MeasureString(title, FontTitle).Width;
             // The title is centred on the picture box width rather than the window width; for
             // example, a title 200 pixels wide starts at 0.5 * (1000 - 200) = 400.
             g.DrawString(title, FontTitle, BrushText, 0.5f * (pbHelp.Width - titleWidth), 20);
@@ -365,8 +364,7 @@ namespace IXVOTIX
             string title = "Осцилоскоп";
             // measure title string
             float titleWidth;
-            SizeF sFormat = g.MeasureString(title, FontTitle);
-            titleWidth = sFormat.Width;
+            titleWidth = g.MeasureString(title, FontTitle).Width;
             g.DrawString(title, FontTitle, BrushText, 0.5f * (pbHelp.Width - titleWidth), 20);
             // position parameters
             float x, y, DeltaY;
@@ -428,8 +426,7 @@ namespace IXVOTIX
             string title = "Stream";
             // measure title string
             float titleWidth;
-            SizeF sFormat = g.MeasureString(title, FontTitle);
-            titleWidth = sFormat.Width;
+            titleWidth = g.MeasureString(title, FontTitle).Width;
             g.DrawString(title, FontTitle, BrushText, 0.5f * (pbHelp.Width - titleWidth), 20);
             // position parameters
             float x, y, DeltaY;
@@ -498,8 +495,7 @@ namespace IXVOTIX
             string title = "Поточен";
             // measure title string
             float titleWidth;
-            SizeF sFormat = g.MeasureString(title, FontTitle);
-            titleWidth = sFormat.Width;
+            titleWidth = g.MeasureString(title, FontTitle).Width;
             g.DrawString(title, FontTitle, BrushText, 0.5f * (pbHelp.Width - titleWidth), 20);
             // position parameters
             float x, y, DeltaY;
@@ -565,8 +561,7 @@ namespace IXVOTIX
             string title = "Slow Variable";
             // measure title string
             float titleWidth;
-            SizeF sFormat = g.MeasureString(title, FontTitle);
-            titleWidth = sFormat.Width;
+            titleWidth = g.MeasureString(title, FontTitle).Width;
             g.DrawString(title, FontTitle, BrushText, 0.5f * (pbHelp.Width - titleWidth), 20);
             // position parameters
             float x, y, DeltaY;
@@ -632,8 +627,7 @@ namespace IXVOTIX
             string title = "Бавнопроменлив";
             // measure title string
             float titleWidth;
-            SizeF sFormat = g.MeasureString(title, FontTitle);
-            titleWidth = sFormat.Width;
+            titleWidth = g.MeasureString(title, FontTitle).Width;
             g.DrawString(title, FontTitle, BrushText, 0.5f * (pbHelp.Width - titleWidth), 20);
             // position parameters
             float x, y, DeltaY;
@@ -699,8 +693,7 @@ namespace IXVOTIX
             string title = "Multimeter";
             // measure title string
             float titleWidth;
-            SizeF sFormat = g.MeasureString(title, FontTitle);
-            titleWidth = sFormat.Width;
+            titleWidth = g.MeasureString(title, FontTitle).Width;
             g.DrawString(title, FontTitle, BrushText, 0.5f * (pbHelp.Width - titleWidth), 20);
             // position parameters
             float x, y, DeltaY;
@@ -766,8 +759,7 @@ namespace IXVOTIX
             string title = "Мултицет";
             // measure title string
             float titleWidth;
-            SizeF sFormat = g.MeasureString(title, FontTitle);
-            titleWidth = sFormat.Width;
+            titleWidth = g.MeasureString(title, FontTitle).Width;
             g.DrawString(title, FontTitle, BrushText, 0.5f * (pbHelp.Width - titleWidth), 20);
             // position parameters
             float x, y, DeltaY;
@@ -831,8 +823,7 @@ namespace IXVOTIX
             string title = "Sparkscope";
             // measure title string
             float titleWidth;
-            SizeF sFormat = g.MeasureString(title, FontTitle);
-            titleWidth = sFormat.Width;
+            titleWidth = g.MeasureString(title, FontTitle).Width;
             g.DrawString(title, FontTitle, BrushText, 0.5f * (pbHelp.Width - titleWidth), 20);
             // position parameters
             float x, y, DeltaY, DeltaHelpHeaderText;
@@ -914,8 +905,7 @@ namespace IXVOTIX
             string title = "Спаркскоп";
             // measure title string
             float titleWidth;
-            SizeF sFormat = g.MeasureString(title, FontTitle);
-            titleWidth = sFormat.Width;
+            titleWidth = g.MeasureString(title, FontTitle).Width;
             g.DrawString(title, FontTitle, BrushText, 0.5f * (pbHelp.Width - titleWidth), 20);
             // position parameters
             float x, y, DeltaY, DeltaHelpHeaderText;
@@ -995,8 +985,7 @@ namespace IXVOTIX
             string title = "Distributor";
             // measure title string
             float titleWidth;
-            SizeF sFormat = g.MeasureString(title, FontTitle);
-            titleWidth = sFormat.Width;
+            titleWidth = g.MeasureString(title, FontTitle).Width;
             g.DrawString(title, FontTitle, BrushText, 0.5f * (pbHelp.Width - titleWidth), 20);
             // position parameters
             float x, y, DeltaY, DeltaHelpHeaderText;
@@ -1056,8 +1045,7 @@ namespace IXVOTIX
             string title = "Дистрибутор";
             // measure title string
             float titleWidth;
-            SizeF sFormat = g.MeasureString(title, FontTitle);
-            titleWidth = sFormat.Width;
+            titleWidth = g.MeasureString(title, FontTitle).Width;
             g.DrawString(title, FontTitle, BrushText, 0.5f * (pbHelp.Width - titleWidth), 20);
             // position parameters
             float x, y, DeltaY, DeltaHelpHeaderText;
@@ -1114,8 +1102,7 @@ namespace IXVOTIX
             string title = "DIS – Wasted Spark";
             // measure title string
             float titleWidth;
-            SizeF sFormat = g.MeasureString(title, FontTitle);
-            titleWidth = sFormat.Width;
+            titleWidth = g.MeasureString(title, FontTitle).Width;
             g.DrawString(title, FontTitle, BrushText, 0.5f * (pbHelp.Width - titleWidth), 20);
             // position parameters
             float x, y, DeltaY, DeltaHelpHeaderText;
@@ -1182,8 +1169,7 @@ namespace IXVOTIX
             string title = "DIS – Халосна искра";
             // measure title string
             float titleWidth;
-            SizeF sFormat = g.MeasureString(title, FontTitle);
-            titleWidth = sFormat.Width;
+            titleWidth = g.MeasureString(title, FontTitle).Width;
             g.DrawString(title, FontTitle, BrushText, 0.5f * (pbHelp.Width - titleWidth), 20);
             // position parameters
             float x, y, DeltaY, DeltaHelpHeaderText;
@@ -1247,8 +1233,7 @@ namespace IXVOTIX
             string title = "DI – Coil-On-Plug";
             // measure title string
             float titleWidth;
-            SizeF sFormat = g.MeasureString(title, FontTitle);
-            titleWidth = sFormat.Width;
+            titleWidth = g.MeasureString(title, FontTitle).Width;
             g.DrawString(title, FontTitle, BrushText, 0.5f * (pbHelp.Width - titleWidth), 20);
             // position parameters
             float x, y, DeltaY, DeltaHelpHeaderText;
@@ -1307,8 +1292,7 @@ namespace IXVOTIX
             string title = "DI – Бобина-свещ";
             // measure title string
             float titleWidth;
-            SizeF sFormat = g.MeasureString(title, FontTitle);
-            titleWidth = sFormat.Width;
+            titleWidth = g.MeasureString(title, FontTitle).Width;
             g.DrawString(title, FontTitle, BrushText, 0.5f * (pbHelp.Width - titleWidth), 20);
             // position parameters
             float x, y, DeltaY, DeltaHelpHeaderText;

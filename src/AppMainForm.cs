@@ -391,7 +391,7 @@ namespace IXVOTIX
             {
                 // The dialog is reused, so it keeps the last values. Cancel leaves the static
                 // settings and cursors unchanged.
-                DialogResult result = PreferencesBox.ShowDialog();
+                PreferencesBox.ShowDialog();
                 if (PreferencesBox.DialogResult == DialogResult.OK)
                 {
                     IsMultimeterMonochrome = PreferencesBox.IsMultimeterMonochrome;

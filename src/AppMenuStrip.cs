@@ -395,9 +395,9 @@ namespace IXVOTIX
             {
                switch (tsmi.Name)
                {
-                  case "miSettingsLanguageEnglish"  : Language.English.ToString();   AppMainForm.AppLanguage = Language.English;   break;
-                  case "miSettingsLanguageBulgarian": Language.Bulgarian.ToString(); AppMainForm.AppLanguage = Language.Bulgarian; break;
-                  default                           : Language.English.ToString();   AppMainForm.AppLanguage = Language.English;   break;
+                  case "miSettingsLanguageEnglish"  : AppMainForm.AppLanguage = Language.English;   break;
+                  case "miSettingsLanguageBulgarian": AppMainForm.AppLanguage = Language.Bulgarian; break;
+                  default                           : AppMainForm.AppLanguage = Language.English;   break;
                }
 
                // The direct cast throws if the parent is not a Form; the null check covers only a

@@ -25,7 +25,7 @@ namespace IXVOTIX
 			#region Fields
 
 			Timer Timer;
-			DateTime elapsedTime;
+			DateTime startTime;
 
 			#endregion
 
@@ -53,7 +53,7 @@ namespace IXVOTIX
 				Text        = "00:00:00";
 				// The start instant is captured here, and every tick measures from it, so the
 				// display stays right even when ticks arrive late.
-				elapsedTime = DateTime.Now;
+				startTime = DateTime.Now;
 				Timer.Start();
 			}
 
@@ -69,7 +69,7 @@ namespace IXVOTIX
 			public void Reset()
 			{
 				Text        = "00:00:00";
-				elapsedTime = DateTime.Now;
+				startTime = DateTime.Now;
 			}
 
 			protected override void OnMouseEnter(EventArgs e)
@@ -89,7 +89,7 @@ namespace IXVOTIX
 			#region Events
 			void Timer_Tick(object sender, EventArgs e)
 			{
-				TimeSpan currentTimeSpan = DateTime.Now.Subtract(elapsedTime);
+				TimeSpan currentTimeSpan = DateTime.Now.Subtract(startTime);
 				// TimeSpan.ToString() gives "hh:mm:ss" while under a day, so the first 8
 				// characters are the clock; from one day on it gives "d.hh:mm:ss" and the cut
 				// drops the last digits.
@@ -207,7 +207,7 @@ namespace IXVOTIX
 		{
 			// The gradient runs top to bottom and ends 4 pixels below the bar, so the lightest
 			// color is never fully reached inside the 24 pixel height.
-			LinearGradientBrush borderBrush = new LinearGradientBrush(
+			LinearGradientBrush backgroundBrush = new LinearGradientBrush(
                                                   new Point(Width / 2, 0),
                                                   new Point(Width / 2, Height + 4),
                                                   SystemColors.Control,
@@ -216,7 +216,7 @@ namespace IXVOTIX
 			Graphics graphics = e.Graphics;
 			// Only the clip rectangle is filled, yet the brush is built for the whole bar, so
 			// partial repaints stay in line with the gradient.
-			graphics.FillRectangle(borderBrush, e.ClipRectangle);
+			graphics.FillRectangle(backgroundBrush, e.ClipRectangle);
 		}
 
 		void LogoBox_Click(object sender, EventArgs e)

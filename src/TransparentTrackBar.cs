@@ -24,13 +24,13 @@ namespace IXVOTIX {
                     // The extra height makes room for the tick dots placed at y = 20.
                     this.Height = 29;
                     Ticks = new TickPanel[value];
-                    for(int intValueImage = 0; intValueImage < value; intValueImage++) {
-                        Ticks[intValueImage] = new TickPanel();
+                    for(int tickIndex = 0; tickIndex < value; tickIndex++) {
+                        Ticks[tickIndex] = new TickPanel();
                         // Ticks are spread over the current AxisLength, so set Size before
                         // TickCount. Example: width 150 gives AxisLength 128, and 5 ticks land at
                         // x = 8, 40, 72, 104, 136.
-                        Ticks[intValueImage].Location = new Point(intValueImage * AxisLength / Math.Max(value - 1, 1) + 8, 20);
-                        this.Controls.Add(Ticks[intValueImage]);
+                        Ticks[tickIndex].Location = new Point(tickIndex * AxisLength / Math.Max(value - 1, 1) + 8, 20);
+                        this.Controls.Add(Ticks[tickIndex]);
                     }                   
                 }else {
                     this.Height = 22;
@@ -103,8 +103,8 @@ namespace IXVOTIX {
             set {
                 base.Enabled = value;
                 if(Ticks != null) {
-                    for(int intValueImage = 0; intValueImage < Ticks.Length; intValueImage++) {
-                        Ticks[intValueImage].Enabled = value;
+                    for(int tickIndex = 0; tickIndex < Ticks.Length; tickIndex++) {
+                        Ticks[tickIndex].Enabled = value;
                     }
                 }               
                 if(value) {
