@@ -147,11 +147,11 @@ namespace IXVOTIX
         /// </summary>
         private void EventManager_MainMenuModeClicked(object sender, EventArgs e)
         {
-            ToolStripMenuItem info = sender as ToolStripMenuItem;
+            ToolStripMenuItem item = sender as ToolStripMenuItem;
 
-            if (info != null)
+            if (item != null)
             {
-                switch (info.Name)
+                switch (item.Name)
                 {
                     case "miModesOscilloscope":
                         // Demo mode is tested before the hardware edition, so in demo mode the
@@ -314,11 +314,11 @@ namespace IXVOTIX
         /// </summary>
         private void EventManager_MainMenuAutomotiveClicked(object sender, EventArgs e)
         {
-            ToolStripMenuItem info = sender as ToolStripMenuItem;
+            ToolStripMenuItem item = sender as ToolStripMenuItem;
 
-            if (info != null)
+            if (item != null)
             {
-                switch (info.Name)
+                switch (item.Name)
                 {
                     // Unknown automotive items fall through the switch and leave the shown panel
                     // unchanged.

@@ -255,7 +255,7 @@ namespace IXVOTIX
 				LabelValue.AutoSize = false;
 				LabelValue.Size = new Size(75, 23);
 				LabelValue.Location = new Point(153, 29);
-				CbSignal.Items.AddRange((object[])AppStrings.ChannelPanelStandardCbSignalItemsText);
+				CbSignal.Items.AddRange(AppStrings.ChannelPanelStandardCbSignalItemsText);
 				CbSignal.DropDownStyle = ComboBoxStyle.DropDownList;
 				// The index is set before SelectedIndexChanged is subscribed, so constructing the
 				// panel raises no SignalChanged.

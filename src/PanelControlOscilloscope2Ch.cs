@@ -889,7 +889,7 @@ namespace IXVOTIX
             public SynchroPanel()
                 : base()
             {
-                Label LHoldot = new Label();
+                Label LHoldoff = new Label();
                 Label LWait = new Label();
                 ToolTip toolTip = new ToolTip();
 
@@ -901,7 +901,7 @@ namespace IXVOTIX
                 group.Controls.Add(CbSyncChannel);
                 group.Controls.Add(RbFront);
                 group.Controls.Add(RbBack);
-                group.Controls.Add(LHoldot);
+                group.Controls.Add(LHoldoff);
                 group.Controls.Add(TrbHoldoff);
                 group.Controls.Add(LWait);
                 group.Controls.Add(TrbWait);
@@ -942,10 +942,10 @@ namespace IXVOTIX
                 RbBack.MouseEnter += (sender, e) => { toolTip.SetToolTip(RbBack, AppStrings.SynchroPanelBackTtText); };
                 RbBack.MouseLeave += (sender, e) => { toolTip.SetToolTip(RbBack, null); };
 
-                LHoldot.Text = AppStrings.SynchroPanelHoldoffText;
+                LHoldoff.Text = AppStrings.SynchroPanelHoldoffText;
                 // The label height is the font height plus 3 pixels of margin.
-                LHoldot.Size = new Size(110, LHoldot.Font.Height + 3);
-                LHoldot.Location = new Point(16, CbSyncChannel.Bottom + 18);
+                LHoldoff.Size = new Size(110, LHoldoff.Font.Height + 3);
+                LHoldoff.Location = new Point(16, CbSyncChannel.Bottom + 18);
 
                 TrbHoldoff.Value = 0;
                 TrbHoldoff.Size = new Size(125, 29);
@@ -956,11 +956,11 @@ namespace IXVOTIX
 
                 LWait.Text = AppStrings.SynchroPanelWaitText;
                 LWait.AutoSize = true;
-                LWait.Location = new Point(16, LHoldot.Bottom + 16);
+                LWait.Location = new Point(16, LHoldoff.Bottom + 16);
 
                 TrbWait.Value = 0;
                 TrbWait.Size = new Size(125, 29);
-                TrbWait.Location = new Point(160, LHoldot.Bottom + 10);
+                TrbWait.Location = new Point(160, LHoldoff.Bottom + 10);
                 TrbWait.TickCount = 5;
                 TrbWait.StickValue = 0;
                 TrbWait.ValueChanged += new EventHandler(TrbWait_ValueChanged);

@@ -607,7 +607,7 @@ namespace IXVOTIX
                 ButtonInvert.MouseEnter += new EventHandler((sender, e) => {toolTip.SetToolTip(ButtonInvert, AppStrings.ChannelPanelButtonInvertTtText);});
                 ButtonInvert.MouseLeave += new EventHandler((sender, e) => {toolTip.SetToolTip(ButtonInvert, null);});
                 //--------------------------------------------------------------------------------
-                CbSignal.Items.AddRange((object[])AppStrings.ChannelPanelStandardCbSignalItemsText);
+                CbSignal.Items.AddRange(AppStrings.ChannelPanelStandardCbSignalItemsText);
                 CbSignal.DropDownStyle = ComboBoxStyle.DropDownList;
                 // The selection is made before the handler is attached below, so construction
                 // raises no SignalChanged.
@@ -1084,7 +1084,7 @@ namespace IXVOTIX
                 g.Controls.Add(LbWait);
                 g.Controls.Add(TrbWait);
                 //--------------------------------------------------------------------------------
-                CbSyncMode.Items.AddRange((object[])AppStrings.SynchroPanelCbSyncModeText);
+                CbSyncMode.Items.AddRange(AppStrings.SynchroPanelCbSyncModeText);
                 CbSyncMode.DropDownStyle = ComboBoxStyle.DropDownList;
                 // The selection is made before the handler is attached, so construction raises no
                 // SynchroChanged; the channel combo, the radio button and the track bars follow
@@ -1094,7 +1094,7 @@ namespace IXVOTIX
                 CbSyncMode.Location = new Point(12, 26);
                 CbSyncMode.SelectedIndexChanged += new EventHandler(CbSyncMode_SelectedIndexChanged);
                 //--------------------------------------------------------------------------------
-                CbSyncChannel.Items.AddRange((object[])new string[] { "A", "B", "C", "D" });
+                CbSyncChannel.Items.AddRange(new string[] { "A", "B", "C", "D" });
                 CbSyncChannel.DropDownStyle = ComboBoxStyle.DropDownList;
                 CbSyncChannel.SelectedIndex = 0;
                 CbSyncChannel.Size = new Size(60, 24);

@@ -1090,8 +1090,8 @@ namespace IXVOTIX
                 CbSyncChannel = new ComboBox();
                 RbFront = new RadioButton();
                 RbBack = new RadioButton();
-                Label l1 = new Label();
-                Label l2 = new Label();
+                Label LbHoldoff = new Label();
+                Label LbWait = new Label();
                 TrbHoldoff = new TransparentTrackBar();
                 TrbWait = new TransparentTrackBar();
                 ToolTip tt = new ToolTip();
@@ -1109,9 +1109,9 @@ namespace IXVOTIX
                 group.Controls.Add(CbSyncChannel);
                 group.Controls.Add(RbFront);
                 group.Controls.Add(RbBack);
-                group.Controls.Add(l1);
+                group.Controls.Add(LbHoldoff);
                 group.Controls.Add(TrbHoldoff);
-                group.Controls.Add(l2);
+                group.Controls.Add(LbWait);
                 group.Controls.Add(TrbWait);
                 CbSyncMode.Items.AddRange(AppStrings.SynchroPanelCbSyncModeText);
                 CbSyncMode.DropDownStyle = ComboBoxStyle.DropDownList;
@@ -1144,23 +1144,23 @@ namespace IXVOTIX
                 RbBack.CheckedChanged += new EventHandler(RbFrontBack_CheckedChanged);
                 RbBack.MouseEnter += (sender, e) => { tt.SetToolTip(RbBack, AppStrings.SynchroPanelBackTtText); };
                 RbBack.MouseLeave += (sender, e) => { tt.SetToolTip(RbBack, null); };
-                l1.Text = AppStrings.SynchroPanelHoldoffText;
-                l1.Size = new Size(110, l1.Font.Height + 3);
+                LbHoldoff.Text = AppStrings.SynchroPanelHoldoffText;
+                LbHoldoff.Size = new Size(110, LbHoldoff.Font.Height + 3);
                 // The label sits 6 pixels lower than its track bar (18 against 12 below the
                 // combo). The wait row keeps the same 6-pixel offset (16 against 10).
-                l1.Location = new Point(16, CbSyncChannel.Bottom + 18);
+                LbHoldoff.Location = new Point(16, CbSyncChannel.Bottom + 18);
                 TrbHoldoff.Value = 0;
                 TrbHoldoff.Size = new Size(125, 29);
                 TrbHoldoff.Location = new Point(160, CbSyncChannel.Bottom + 12);
                 TrbHoldoff.TickCount = 5;
                 TrbHoldoff.StickValue = 0;
                 TrbHoldoff.ValueChanged += new EventHandler(TrbHoldoff_ValueChanged);
-                l2.Text = AppStrings.SynchroPanelWaitText;
-                l2.AutoSize = true;
-                l2.Location = new Point(16, l1.Bottom + 16);
+                LbWait.Text = AppStrings.SynchroPanelWaitText;
+                LbWait.AutoSize = true;
+                LbWait.Location = new Point(16, LbHoldoff.Bottom + 16);
                 TrbWait.Value = 0;
                 TrbWait.Size = new Size(125, 29);
-                TrbWait.Location = new Point(160, l1.Bottom + 10);
+                TrbWait.Location = new Point(160, LbHoldoff.Bottom + 10);
                 TrbWait.TickCount = 5;
                 TrbWait.StickValue = 0;
                 TrbWait.ValueChanged += new EventHandler(TrbWait_ValueChanged);
@@ -1287,10 +1287,10 @@ namespace IXVOTIX
 
             private void TrbHoldoff_ValueChanged(object sender, EventArgs e)
             {
-                TransparentTrackBar r = sender as TransparentTrackBar;
-                if (r != null)
+                TransparentTrackBar trb = sender as TransparentTrackBar;
+                if (trb != null)
                 {
-                    Holdoff = r.Value;
+                    Holdoff = trb.Value;
 
                     OnSynchroChanged(new SynchroChangedEventArgs(Mode, Channel, IsFront, Holdoff, Wait));
                 }
@@ -1298,10 +1298,10 @@ namespace IXVOTIX
 
             private void TrbWait_ValueChanged(object sender, EventArgs e)
             {
-                TransparentTrackBar r = sender as TransparentTrackBar;
-                if (r != null)
+                TransparentTrackBar trb = sender as TransparentTrackBar;
+                if (trb != null)
                 {
-                    Wait = r.Value;
+                    Wait = trb.Value;
 
                     OnSynchroChanged(new SynchroChangedEventArgs(Mode, Channel, IsFront, Holdoff, Wait));
                 }

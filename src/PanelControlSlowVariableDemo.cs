@@ -595,7 +595,7 @@ namespace IXVOTIX
 				
 				
 				
-				this.CbSignal.Items.AddRange((object[])AppStrings.ChannelPanelStandardCbSignalItemsText);
+				this.CbSignal.Items.AddRange(AppStrings.ChannelPanelStandardCbSignalItemsText);
 				this.CbSignal.DropDownStyle = ComboBoxStyle.DropDownList;
 				this.CbSignal.SelectedIndex = 0;
 				this.CbSignal.Size = new Size(220, 23);

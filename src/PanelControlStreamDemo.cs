@@ -798,7 +798,7 @@ namespace IXVOTIX
 					// The row is picked by the combo box's selected index, while the up/down
 					// handler picks it by (int)SignalMode. The item order and the mode mapping
 					// below must therefore both match the row order of LabelValueStrings.
-					LabelValue.Text = LabelValueStrings[(int)cbSignal.SelectedIndex][0];
+					LabelValue.Text = LabelValueStrings[cbSignal.SelectedIndex][RangeIndex];
 					ButtonDown.Enabled = true;
 					ButtonUp.Enabled = false;
 					switch (cbSignal.SelectedIndex)
