@@ -794,7 +794,7 @@ namespace IXVOTIX
             {
                 GroupBox groupBox = new GroupBox();
                 ComboBox comboSynchroMode = new ComboBox();
-                ComboBox cbSyncFull = new ComboBox();
+                ComboBox comboSynchroChannel = new ComboBox();
 
                 RbFront = new RadioButton();
                 RbBack = new RadioButton();
@@ -807,7 +807,7 @@ namespace IXVOTIX
                 groupBox.Size = new Size(288, 60);    // Sync groupbox size
                 groupBox.Location = new Point(10, 0);
                 groupBox.Controls.Add(comboSynchroMode);
-                groupBox.Controls.Add(cbSyncFull);
+                groupBox.Controls.Add(comboSynchroChannel);
                 groupBox.Controls.Add(RbFront);
                 groupBox.Controls.Add(RbBack);
 
@@ -821,11 +821,11 @@ namespace IXVOTIX
 
                 // This is a single fixed entry, so the firing order shown cannot be changed from
                 // this panel.
-                cbSyncFull.Items.AddRange(new object[] { "A-C-D-B" });
-                cbSyncFull.DropDownStyle = ComboBoxStyle.DropDownList;
-                cbSyncFull.SelectedIndex = 0;
-                cbSyncFull.Size = new Size(84, 24);
-                cbSyncFull.Location = new Point(comboSynchroMode.Right + 5,
+                comboSynchroChannel.Items.AddRange(new object[] { "A-C-D-B" });
+                comboSynchroChannel.DropDownStyle = ComboBoxStyle.DropDownList;
+                comboSynchroChannel.SelectedIndex = 0;
+                comboSynchroChannel.Size = new Size(84, 24);
+                comboSynchroChannel.Location = new Point(comboSynchroMode.Right + 5,
                                                 26);
 
                 RbFront.Name = "RbFront";

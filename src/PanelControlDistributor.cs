@@ -450,16 +450,15 @@ namespace IXVOTIX
 			// При нажатии кнопки инверсии
 			void ButtonInvert_Click(object sender, EventArgs e)
 			{
-				// This local shadows the field of the same name. The image is set on the button
-				// that raised the click.
-				Button ButtonInvert = sender as Button;
+				// The image is set on the button that raised the click.
+				Button button = sender as Button;
 
-				if (ButtonInvert != null)
+				if (button != null)
 				{
 					IsInverted = !IsInverted;
 					// The image follows the state, so the button always shows the current
 					// inversion.
-					ButtonInvert.Image = IsInverted ? BmpInv : BmpNoninv;
+					button.Image = IsInverted ? BmpInv : BmpNoninv;
 
 					OnInvertChanged(new InvertChangedEventArgs(IsInverted));
 				}
@@ -590,12 +589,12 @@ namespace IXVOTIX
 			// При нажатии кнопок Up Down
 			void ButtonUpDown_Click(object sender, EventArgs e)
 			{
-				Button g = sender as Button;
+				Button button = sender as Button;
 
 				// Если кнопка нажата
-				if (g != null)
+				if (button != null)
 				{
-					switch (g.Name)
+					switch (button.Name)
 					{
 						case "ButtonDown":
 							// Down moves to a higher index, which is a smaller voltage (for
@@ -741,12 +740,12 @@ namespace IXVOTIX
 			// При нажатии кнопок Left Right
 			void ButtonLeftRight_Click(object sender, EventArgs e)
 			{
-				Button g = sender as Button;
+				Button button = sender as Button;
 
 				// Если кнопка нажата
-				if (g != null)
+				if (button != null)
 				{
-					switch (g.Name)
+					switch (button.Name)
 					{
 						case "ButtonLeft":
 							// Left moves to a shorter time base and Right to a longer one. The
@@ -893,14 +892,14 @@ namespace IXVOTIX
 			// При изменении фронта синхронизации
 			void RbFrontBack_CheckedChanged(object sender, EventArgs e)
 			{
-				RadioButton g = sender as RadioButton;
+				RadioButton radioButton = sender as RadioButton;
 
 				// CheckedChanged fires on both radio buttons when the selection moves: once on the
 				// one being unchecked and once on the one being checked. Filtering on Checked
 				// makes each switch raise exactly one EdgeChanged.
-				if (g != null && g.Checked)
+				if (radioButton != null && radioButton.Checked)
 				{
-					switch (g.Name)
+					switch (radioButton.Name)
 					{
 						case "RbFront":
 							IsFront = true;

@@ -181,10 +181,6 @@ namespace IXVOTIX
 
 			public ChannelPanel(int index)
 			{
-				Button button = new Button();
-				Button button2 = new Button();
-				Label label = new Label();
-				ComboBox comboBox = new ComboBox();
 				ToolTip toolTip = new ToolTip();
 				// The panel starts active with the first signal type and its widest range.
 				IsActive = true;
@@ -193,10 +189,10 @@ namespace IXVOTIX
 				SignalMode = SignalMode.Voltage1;
 				BoundActivePath = new GraphicsPath();
 				BoundInactivePath = new GraphicsPath();
-				ButtonDown = button;
-				ButtonUp = button2;
-				LabelValue = label;
-				CbSignal = comboBox;
+				ButtonDown = new Button();
+				ButtonUp = new Button();
+				LabelValue = new Label();
+				CbSignal = new ComboBox();
 				LabelValueStrings = new string[6][]
 				{
 					new string[8] { "±20 V", "±10 V", "±5 V", "±2 V", "±1 V", "±500 mV", "±200 mV", "±100 mV" },
@@ -493,12 +489,9 @@ namespace IXVOTIX
 			public TimePanel()
 			{
 				GroupBox groupBox = new GroupBox();
-				Button button = new Button();
-				Button button2 = new Button();
-				Label label = new Label();
-				ButtonLeft = button;
-				ButtonRight = button2;
-				LabelValue = label;
+				ButtonLeft = new Button();
+				ButtonRight = new Button();
+				LabelValue = new Label();
 				// Index 1 ("10 s") is the default. The outer TimeIndex also starts at 1 and must
 				// match it.
 				Index = 1;
@@ -663,20 +656,14 @@ namespace IXVOTIX
 
 		public PanelControlMultimeter4Ch()
 		{
-			Label label = new Label();
-			ChannelPanel channelPanel = new ChannelPanel(0);
-			ChannelPanel channelPanel2 = new ChannelPanel(1);
-			ChannelPanel channelPanel3 = new ChannelPanel(2);
-			ChannelPanel channelPanel4 = new ChannelPanel(3);
-			TimePanel timePanel = new TimePanel();
 			IsEventHandlersEnabled = false;
 			TimeIndex = 1;
-			TitleLabel = label;
-			ChannelPanelA = channelPanel;
-			ChannelPanelB = channelPanel2;
-			ChannelPanelC = channelPanel3;
-			ChannelPanelD = channelPanel4;
-			TimePan = timePanel;
+			TitleLabel = new Label();
+			ChannelPanelA = new ChannelPanel(0);
+			ChannelPanelB = new ChannelPanel(1);
+			ChannelPanelC = new ChannelPanel(2);
+			ChannelPanelD = new ChannelPanel(3);
+			TimePan = new TimePanel();
 			TitleLabel.Text = AppStrings.PanelControlMultimeterTitleText;
 			TitleLabel.TextAlign = ContentAlignment.MiddleLeft;
 			TitleLabel.Font = new Font("MS Sans Serif", 9f, FontStyle.Bold);

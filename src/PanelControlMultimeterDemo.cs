@@ -364,12 +364,12 @@ namespace IXVOTIX
                 BoundInactivePath.AddLine(30, 16, 298, 16);
                 ButtonDown.Name = "ButtonDown";
                 // The resource name is resolved against the namespace of the given type.
-                ButtonDown.Image = (Image)new Bitmap((Image)new Bitmap(typeof(PanelControlMultimeterDemo.ChannelPanel), "Pictures.DownArrow.png"));
+                ButtonDown.Image = new Bitmap(new Bitmap(typeof(PanelControlMultimeterDemo.ChannelPanel), "Pictures.DownArrow.png"));
                 ButtonDown.Size = new Size(56, 25);
                 ButtonDown.Location = new Point(91, 28);
                 ButtonDown.Click += ButtonUpDown_Click;
                 ButtonUp.Name = "ButtonUp";
-                ButtonUp.Image = (Image)new Bitmap((Image)new Bitmap(typeof(PanelControlMultimeterDemo.ChannelPanel), "Pictures.UpArrow.png"));
+                ButtonUp.Image = new Bitmap(new Bitmap(typeof(PanelControlMultimeterDemo.ChannelPanel), "Pictures.UpArrow.png"));
                 // Range 0 is the widest, so there is nothing above it at the start.
                 ButtonUp.Enabled = false;
                 ButtonUp.Size = new Size(56, 25);
@@ -483,9 +483,9 @@ namespace IXVOTIX
             }
             private void ButtonUpDown_Click(object sender, System.EventArgs e)
             {
-                Button obj = sender as Button;
-                if (obj != null) {
-                    switch (obj.Name) {
+                Button button = sender as Button;
+                if (button != null) {
+                    switch (button.Name) {
                         case "ButtonDown":
                             RangeIndex++;
                             break;
@@ -510,8 +510,8 @@ namespace IXVOTIX
             }
             private void CbSignal_SelectedIndexChanged(object sender, System.EventArgs e)
             {
-                ComboBox obj = sender as ComboBox;
-                if (obj != null) {
+                ComboBox comboBox = sender as ComboBox;
+                if (comboBox != null) {
                     // Rows differ in length, so the old index may not exist in the new row.
                     // Starting over at 0, the widest range, keeps it valid, and the buttons are
                     // set to match.
@@ -519,10 +519,10 @@ namespace IXVOTIX
                     // Here the row comes from the combo index, but ButtonUpDown_Click uses
                     // (int)SignalMode. The switch below must map each index to the mode with that
                     // same number, and the combo must not hold more items than there are rows.
-                    LabelValue.Text = LabelValueStrings[obj.SelectedIndex][RangeIndex];
+                    LabelValue.Text = LabelValueStrings[comboBox.SelectedIndex][RangeIndex];
                     ButtonDown.Enabled = true;
                     ButtonUp.Enabled = false;
-                    switch (obj.SelectedIndex) {
+                    switch (comboBox.SelectedIndex) {
                         case 0:
                             this.SignalMode = SignalMode.Voltage1;
                             break;
@@ -580,7 +580,7 @@ namespace IXVOTIX
             private string[] LabelValueStrings;
             public TimePanel()
             {
-                var GroupBox = new System.Windows.Forms.GroupBox();
+                var groupBox = new System.Windows.Forms.GroupBox();
                 ButtonLeft = new System.Windows.Forms.Button();
                 ButtonRight = new System.Windows.Forms.Button();
                 LabelValue = new System.Windows.Forms.Label();
@@ -592,19 +592,19 @@ namespace IXVOTIX
                     "10 s",
                     "20 s"
                 };
-                GroupBox.Text = AppStrings.TimePanelTitleText;
-                GroupBox.Size = new Size(288, 60);
-                GroupBox.Location = new Point(10, 0);
-                GroupBox.Controls.Add(ButtonLeft);
-                GroupBox.Controls.Add(ButtonRight);
-                GroupBox.Controls.Add(LabelValue);
+                groupBox.Text = AppStrings.TimePanelTitleText;
+                groupBox.Size = new Size(288, 60);
+                groupBox.Location = new Point(10, 0);
+                groupBox.Controls.Add(ButtonLeft);
+                groupBox.Controls.Add(ButtonRight);
+                groupBox.Controls.Add(LabelValue);
                 ButtonLeft.Name = "ButtonLeft";
-                ButtonLeft.Image = (Image)new Bitmap((Image)new Bitmap(typeof(PanelControlMultimeterDemo.TimePanel), "Pictures.LeftArrow.png"));
+                ButtonLeft.Image = new Bitmap(new Bitmap(typeof(PanelControlMultimeterDemo.TimePanel), "Pictures.LeftArrow.png"));
                 ButtonLeft.Size = new Size(80, 25);
                 ButtonLeft.Location = new Point(12, 26);
                 ButtonLeft.Click += ButtonLeftRight_Click;
                 ButtonRight.Name = "ButtonRight";
-                ButtonRight.Image = (Image)new Bitmap((Image)new Bitmap(typeof(PanelControlMultimeterDemo.TimePanel), "Pictures.RightArrow.png"));
+                ButtonRight.Image = new Bitmap(new Bitmap(typeof(PanelControlMultimeterDemo.TimePanel), "Pictures.RightArrow.png"));
                 ButtonRight.Size = new Size(80, 25);
                 ButtonRight.Location = new Point(200, 26);
                 ButtonRight.Click += ButtonLeftRight_Click;
@@ -616,8 +616,8 @@ namespace IXVOTIX
                 LabelValue.Size = new Size(96, 23);
                 LabelValue.Location = new Point(98, 27);
                 // Height follows the group box: 0 + 60 = 60 pixels.
-                this.Size = new Size(302, GroupBox.Bottom);
-                this.Controls.Add(GroupBox);
+                this.Size = new Size(302, groupBox.Bottom);
+                this.Controls.Add(groupBox);
             }
             public void Reset()
             {
@@ -643,9 +643,9 @@ namespace IXVOTIX
             }
             private void ButtonLeftRight_Click(object sender, System.EventArgs e)
             {
-                Button obj = sender as Button;
-                if (obj != null) {
-                    switch (obj.Name) {
+                Button button = sender as Button;
+                if (button != null) {
+                    switch (button.Name) {
                         case "ButtonLeft":
                             Index -= 1;
                             break;

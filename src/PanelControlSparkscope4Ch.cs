@@ -598,14 +598,14 @@ namespace IXVOTIX {
 
 				// ButtonDown
 				ButtonDown.Name = "ButtonDown";
-				ButtonDown.Image = new Bitmap((Image)new Bitmap(typeof(ChannelPanel), "Pictures.DownArrow.png"));
+				ButtonDown.Image = new Bitmap(new Bitmap(typeof(ChannelPanel), "Pictures.DownArrow.png"));
 				ButtonDown.Size = new Size(56, 25);
 				ButtonDown.Location = new Point(48, 28);
 				ButtonDown.Click += ButtonUpDown_Click;
 
 				// ButtonUp
 				ButtonUp.Name = "ButtonUp";
-				ButtonUp.Image = new Bitmap((Image)new Bitmap(typeof(ChannelPanel), "Pictures.UpArrow.png"));
+				ButtonUp.Image = new Bitmap(new Bitmap(typeof(ChannelPanel), "Pictures.UpArrow.png"));
 				// Up starts disabled because the range starts at index 0, the widest.
 				ButtonUp.Enabled = false;
 				ButtonUp.Size = new Size(56, 25);
@@ -1082,14 +1082,14 @@ namespace IXVOTIX {
 
 				// ButtonLeft
 				ButtonLeft.Name = "ButtonLeft";
-				ButtonLeft.Image = new Bitmap((Image)new Bitmap(typeof(TimePanel), "Pictures.LeftArrow.png"));
+				ButtonLeft.Image = new Bitmap(new Bitmap(typeof(TimePanel), "Pictures.LeftArrow.png"));
 				ButtonLeft.Size = new Size(80, 25);
 				ButtonLeft.Location = new Point(12, 26);
 				ButtonLeft.Click += ButtonLeftRight_Click;
 
 				// ButtonRight
 				ButtonRight.Name = "ButtonRight";
-				ButtonRight.Image = new Bitmap((Image)new Bitmap(typeof(TimePanel), "Pictures.RightArrow.png"));
+				ButtonRight.Image = new Bitmap(new Bitmap(typeof(TimePanel), "Pictures.RightArrow.png"));
 				ButtonRight.Size = new Size(80, 25);
 				ButtonRight.Location = new Point(200, 26);
 				ButtonRight.Click += ButtonLeftRight_Click;

@@ -974,10 +974,10 @@ namespace IXVOTIX
                 panelD.Controls.Add(RbBackD);
 
                 // LabelHoldoff
-                Label label1 = new Label();
-                label1.Text = AppStrings.SynchroPanelHoldoffText;
-                label1.Size = new Size(110, label1.Font.Height + 3);
-                label1.Location = new Point(16, CbSyncChannel.Bottom + 18);
+                Label labelHoldoff = new Label();
+                labelHoldoff.Text = AppStrings.SynchroPanelHoldoffText;
+                labelHoldoff.Size = new Size(110, labelHoldoff.Font.Height + 3);
+                labelHoldoff.Location = new Point(16, CbSyncChannel.Bottom + 18);
 
                 // TrbHoldoff
                 TrbHoldoff = new TransparentTrackBar();
@@ -989,16 +989,16 @@ namespace IXVOTIX
                 TrbHoldoff.ValueChanged += new EventHandler(TrbHoldoff_ValueChanged);
 
                 // LabelWait
-                Label label2 = new Label();
-                label2.Text = AppStrings.SynchroPanelWaitText;
-                label2.AutoSize = true;
-                label2.Location = new Point(16, label1.Bottom + 14);
+                Label labelWait = new Label();
+                labelWait.Text = AppStrings.SynchroPanelWaitText;
+                labelWait.AutoSize = true;
+                labelWait.Location = new Point(16, labelHoldoff.Bottom + 14);
 
                 // TrbWait
                 TrbWait = new TransparentTrackBar();
                 TrbWait.Value = 0;
                 TrbWait.Size = new Size(125, 29);
-                TrbWait.Location = new Point(160, label1.Bottom + 8);
+                TrbWait.Location = new Point(160, labelHoldoff.Bottom + 8);
                 TrbWait.TickCount = 5;
                 TrbWait.StickValue = 0;
                 TrbWait.ValueChanged += new EventHandler(TrbWait_ValueChanged);
@@ -1013,9 +1013,9 @@ namespace IXVOTIX
                 groupBox.Controls.Add(panelB);
                 groupBox.Controls.Add(panelC);
                 groupBox.Controls.Add(panelD);
-                groupBox.Controls.Add(label1);
+                groupBox.Controls.Add(labelHoldoff);
                 groupBox.Controls.Add(TrbHoldoff);
-                groupBox.Controls.Add(label2);
+                groupBox.Controls.Add(labelWait);
                 groupBox.Controls.Add(TrbWait);
                 Controls.Add(groupBox);
             }

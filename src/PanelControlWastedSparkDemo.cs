@@ -24,8 +24,8 @@ namespace IXVOTIX {
 
 		public PanelControlWastedSparkDemo() {
 			ToolTip toolTip = new ToolTip();
-			BmpNoninv = new Bitmap((Bitmap)new Bitmap(typeof(PanelControlWastedSparkDemo), "Pictures.Noninv.png"), new Size(22, 10));
-			BmpInv = new Bitmap((Bitmap)new Bitmap(typeof(PanelControlWastedSparkDemo), "Pictures.Inv.png"), new Size(22, 10));
+			BmpNoninv = new Bitmap(new Bitmap(typeof(PanelControlWastedSparkDemo), "Pictures.Noninv.png"), new Size(22, 10));
+			BmpInv = new Bitmap(new Bitmap(typeof(PanelControlWastedSparkDemo), "Pictures.Inv.png"), new Size(22, 10));
 			TitleLabel.Text = AppStrings.PanelControlWastedSparkTitleText;
 			TitleLabel.TextAlign = ContentAlignment.MiddleLeft;
 			TitleLabel.Font = new Font("MS Sans Serif", 9, FontStyle.Bold);
@@ -199,8 +199,8 @@ namespace IXVOTIX {
 			private Bitmap BmpNoninv, BmpInv;
 			
 			public ChannelPanel(int index) {
-				BmpNoninv = new Bitmap((Bitmap)new Bitmap(typeof(ChannelPanel), "Pictures.Noninv.png"));
-				BmpInv = new Bitmap((Bitmap)new Bitmap(typeof(ChannelPanel), "Pictures.Inv.png"));
+				BmpNoninv = new Bitmap(new Bitmap(typeof(ChannelPanel), "Pictures.Noninv.png"));
+				BmpInv = new Bitmap(new Bitmap(typeof(ChannelPanel), "Pictures.Inv.png"));
 				ToolTip toolTip = new ToolTip();
 				ChannelIndex = index;
 				// An index outside 0 to 3 falls back to channel A for both the title and the
@@ -305,8 +305,8 @@ namespace IXVOTIX {
 
 			public RangePanel() {
 				GroupBox GroupBox = new GroupBox();
-				Bitmap bmpDown = new Bitmap((Bitmap)new Bitmap(typeof(RangePanel), "Pictures.DownArrow.png"));
-				Bitmap bmpUp = new Bitmap((Bitmap)new Bitmap(typeof(RangePanel), "Pictures.UpArrow.png"));
+				Bitmap bmpDown = new Bitmap(new Bitmap(typeof(RangePanel), "Pictures.DownArrow.png"));
+				Bitmap bmpUp = new Bitmap(new Bitmap(typeof(RangePanel), "Pictures.UpArrow.png"));
 				GroupBox.Text = AppStrings.RangePanelTitleText;
 				GroupBox.Size = new Size(288, 60);
 				GroupBox.Location = new Point(10, 0);
@@ -411,8 +411,8 @@ namespace IXVOTIX {
 
 			public TimePanel() {
 				GroupBox GroupBox = new GroupBox();
-				Bitmap bmpLeft = new Bitmap((Bitmap)new Bitmap(typeof(TimePanel), "Pictures.LeftArrow.png"));
-				Bitmap bmpRight = new Bitmap((Bitmap)new Bitmap(typeof(TimePanel), "Pictures.RightArrow.png"));
+				Bitmap bmpLeft = new Bitmap(new Bitmap(typeof(TimePanel), "Pictures.LeftArrow.png"));
+				Bitmap bmpRight = new Bitmap(new Bitmap(typeof(TimePanel), "Pictures.RightArrow.png"));
 				GroupBox.Text = AppStrings.TimePanelTitleText;
 				GroupBox.Size = new Size(288, 60);
 				GroupBox.Location = new Point(10, 0);
