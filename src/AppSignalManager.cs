@@ -768,8 +768,7 @@ namespace IXVOTIX {
                     IoManager.SetIoWorkingMode(WorkingMode.Stream);
                     // Stream mode enables all channels of the fitted model: mask 3 is A+B and mask
                     // 15 is A..D.
-                    Modification newDevice = AppMainForm.AppModification;
-                    switch (newDevice) {
+                    switch (AppMainForm.AppModification) {
                     case Modification.Modification2Ch:
                         IoManager.SetIoChannelMode(3);
                         break;

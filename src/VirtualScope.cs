@@ -206,7 +206,7 @@ namespace IXVOTIX
 
 					// If the working mode is not one of the cases listed, only the header is
 					// refreshed.
-					switch ((WorkingMode)WorkingMode)
+					switch (WorkingMode)
 					{
 						case WorkingMode.Oscilloscope:
 							OscilloscopeFree();
@@ -222,7 +222,7 @@ namespace IXVOTIX
 				#endregion
 				#region Stream and Multimeter Beginning
 				case 3://Начало работы Multilog(с ведущей)
-					switch ((WorkingMode)WorkingMode)
+					switch (WorkingMode)
 					{
 						case WorkingMode.Stream:
 							StreamStart();
@@ -235,7 +235,7 @@ namespace IXVOTIX
 				#endregion
 				#region Stream and Multimeter Reading
 				case 4://Чтение данных для режима Multilog(ведомая) и Multimeter
-					switch ((WorkingMode)WorkingMode)
+					switch (WorkingMode)
 					{
 						case WorkingMode.Stream:
 							StreamRead();
@@ -249,7 +249,7 @@ namespace IXVOTIX
 				#region OscilloscopeSingle/Sparkscope
 				// Commands 6, 7 and 8 all take the same single-shot path.
 				case 6://Начало работы осциллографа соднократной погоней
-					switch ((WorkingMode)WorkingMode)
+					switch (WorkingMode)
 					{
 						case WorkingMode.Oscilloscope:
 							OscilloscopeSingle();
@@ -262,7 +262,7 @@ namespace IXVOTIX
 				#endregion
 				#region OscilloscopeSingle
 				case 7://Начало работы осциллографа соднократной погоней
-					switch ((WorkingMode)WorkingMode)
+					switch (WorkingMode)
 					{
 						case WorkingMode.Oscilloscope:
 							OscilloscopeSingle();
@@ -275,7 +275,7 @@ namespace IXVOTIX
 				#endregion
 				#region OscilloscopeSingle
 				case 8://Начало работы осциллографа соднократной погоней
-					switch ((WorkingMode)WorkingMode)
+					switch (WorkingMode)
 					{
 						case WorkingMode.Oscilloscope:
 							OscilloscopeSingle();
@@ -431,30 +431,30 @@ namespace IXVOTIX
 			// points. Example: 2048 gives round(500 · 2048 / 4095) = round(250.06) = 250.
 			PretriggerPoints = (int)Math.Round(500.0 * ((BufferRX[8] + (BufferRX[9] << 8)) & 0x0FFF) / 4095.0);
 
-			byte SynchroA = BufferRX[10];
+			byte CouplingStateA = BufferRX[10];
 			// Only 0 and 1 change the coupling; other values keep the previous setting.
-			switch (SynchroA)
+			switch (CouplingStateA)
 			{
 				case 0: IsDC_A = true; break;
 				case 1: IsDC_A = false; break;
 			}
 
-			byte SynchroB = BufferRX[11];
-			switch (SynchroB)
+			byte CouplingStateB = BufferRX[11];
+			switch (CouplingStateB)
 			{
 				case 0: IsDC_B = true; break;
 				case 1: IsDC_B = false; break;
 			}
 
-			byte SynchroC = BufferRX[12];
-			switch (SynchroC)
+			byte CouplingStateC = BufferRX[12];
+			switch (CouplingStateC)
 			{
 				case 0: IsDC_C = true; break;
 				case 1: IsDC_C = false; break;
 			}
 
-			byte SynchroD = BufferRX[13];
-			switch (SynchroD)
+			byte CouplingStateD = BufferRX[13];
+			switch (CouplingStateD)
 			{
 				case 0: IsDC_D = true; break;
 				case 1: IsDC_D = false; break;
@@ -1118,7 +1118,7 @@ namespace IXVOTIX
 			StreamCounter = 0;//номер текущей записи в буфере
 			// Starting at 24 means the first read increments it to 25, which wraps it to record
 			// number 0.
-			BufferTX[6] = (byte)(24);
+			BufferTX[6] = 24;
 			#region Формируются данные
 			// The sample buffer gets only baseline noise here; the recorded data is sent in chunks
 			// by later reads.
@@ -1207,8 +1207,8 @@ namespace IXVOTIX
 		private void StreamReadInit()
 		{
 			// A recorder read reports 20 samples in the header instead of the 500 set in Read.
-			BufferTX[4] = (byte)(20);
-			BufferTX[5] = (byte)(0);
+			BufferTX[4] = 20;
+			BufferTX[5] = 0;
 			// The chunk counter restarts whenever the stream time scale changes, so reading
 			// resumes from the start of the data at the new step.
 			if (StreamFrequency != TimeScaleStream)
@@ -1375,7 +1375,7 @@ namespace IXVOTIX
 			StreamCounter = 0;//номер текущей записи в буфере
 			// Starting at 24 means the first read increments it to 25, which wraps it to record
 			// number 0.
-			BufferTX[6] = (byte)(24);
+			BufferTX[6] = 24;
 			#region Формируются данные
 			double StreamLevel = -210;
 			int StreamN = (int)Math.Round(500.0 * Rnd.NextDouble() + 100.0);
@@ -1460,8 +1460,8 @@ namespace IXVOTIX
 		private void MultimeterReadInit()
 		{
 			// A multimeter read reports 20 samples in the header instead of the 500 set in Read.
-			BufferTX[4] = (byte)(20);
-			BufferTX[5] = (byte)(0);
+			BufferTX[4] = 20;
+			BufferTX[5] = 0;
 			// The chunk counter restarts whenever the time scale changes, so the new step never
 			// continues from an index reached at the old one.
 			if (StreamFrequency != TimeScaleStream)
@@ -2408,15 +2408,15 @@ namespace IXVOTIX
 			// This is a one-pole low-pass step with coefficient 2π·Δt·f / (1 + 2π·Δt·f).
 			double c = 2 * Math.PI * deltaT * fcorn / (1 + 2 * Math.PI * deltaT * fcorn);
 
-			double[] tempVhighpass = new double[vData.Length];
-			tempVhighpass[0] = vData[0];
+			double[] tempVlowpass = new double[vData.Length];
+			tempVlowpass[0] = vData[0];
 
 
 			for (int i = 1; i < vData.Length; i++)
 			{
-				tempVhighpass[i] = c * vData[i] + (1.0 - c) * tempVhighpass[i - 1];
+				tempVlowpass[i] = c * vData[i] + (1.0 - c) * tempVlowpass[i - 1];
 			}
-			return tempVhighpass;
+			return tempVlowpass;
 		}
 
 		private double[] LowPassFilterBiDir(double[] vData, double deltaT, double fcorn)
@@ -2427,28 +2427,28 @@ namespace IXVOTIX
 			double c = 2 * Math.PI * deltaT * fcorn / (2 * Math.PI * deltaT * fcorn + 0.64359425291);
 
 			double[] vFiltered = new double[vData.Length];
-			double[] tempVhighpass = new double[vData.Length];
+			double[] tempVlowpass = new double[vData.Length];
 
-			tempVhighpass[0] = vData[0];
+			tempVlowpass[0] = vData[0];
 			for (int i = 1; i < vData.Length; i++)
 			{
-				tempVhighpass[i] = c * vData[i] + (1.0 - c) * tempVhighpass[i - 1];
+				tempVlowpass[i] = c * vData[i] + (1.0 - c) * tempVlowpass[i - 1];
 			}
 
 			for (int i = 0; i < vData.Length; i++)
 			{
-				vFiltered[i] = tempVhighpass[vData.Length - 1 - i];
+				vFiltered[i] = tempVlowpass[vData.Length - 1 - i];
 			}
 
-			tempVhighpass[0] = vFiltered[0];
+			tempVlowpass[0] = vFiltered[0];
 			for (int i = 1; i < vData.Length; i++)
 			{
-				tempVhighpass[i] = c * vFiltered[i] + (1.0 - c) * tempVhighpass[i - 1];
+				tempVlowpass[i] = c * vFiltered[i] + (1.0 - c) * tempVlowpass[i - 1];
 			}
 
 			for (int i = 0; i < vData.Length; i++)
 			{
-				vFiltered[i] = tempVhighpass[vData.Length - 1 - i];
+				vFiltered[i] = tempVlowpass[vData.Length - 1 - i];
 			}
 
 			return vFiltered;
