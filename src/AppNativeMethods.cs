@@ -48,8 +48,7 @@ namespace IXVOTIX
       public IntPtr  ftHandle;
    }
    /// <summary>
-   /// Port settings of the D2XX driver. They are constants, not enums, so that the callers may
-   /// pass either a named member or its plain number.
+   /// Port settings of the D2XX driver, as constants of the types that its functions take.
    /// </summary>
    public static class FT_BITS { public const byte FT_BITS_8 = 8; }
    public static class FT_STOP_BITS { public const byte FT_STOP_BITS_1 = 0; }

@@ -22,7 +22,7 @@ namespace IXVOTIX
 		            cmdArray = IoCtrlPackage.ToRequestArray();
 		            // Byte 0 of the request is the command code. Code 1 requests a single
 		            // multi-channel transfer.
-		            cmdArray[0] = 1; // трансфер в режиме нескольких каналов, хотя бы 2 из которых с АЦП
+		            cmdArray[0] = IoControlPackage.FREE_REQUEST; // трансфер в режиме нескольких каналов, хотя бы 2 из которых с АЦП
 		            // In demo mode the transmitted count is set to the full length, so that the
 		            // length check below passes.
 		            if (IsDemoMode) { txBytes = cmdTx; status = VS.Write(cmdArray); } else { status = FTDI.FT_Write(HandleFT, cmdArray, cmdTx, ref txBytes); }
@@ -43,16 +43,16 @@ namespace IXVOTIX
 
 		        // The sample count per channel is a little-endian 16-bit value in bytes 4 and 5.
 		        // For example, bytes 0x10, 0x01 give 272.
-		        var v = resultArray[4] + resultArray[5] * 256;
+		        var sampleCount = resultArray[4] + resultArray[5] * 256;
 		        // At least two samples are always allocated, even when the device reports 0 or 1, and
 		        // at most the 500 whose 8-byte records fit in the reply after its 96-byte header.
-		        if (v < 2) { v = 2; }
-		        if (v > (int)(cmdRx - 96) / 8) { v = (int)(cmdRx - 96) / 8; }
+		        if (sampleCount < 2) { sampleCount = 2; }
+		        if (sampleCount > (int)(cmdRx - 96) / 8) { sampleCount = (int)(cmdRx - 96) / 8; }
 
-		        var Array_A = new double[v];
-		        var Array_B = new double[v];
-		        var Array_P = new double[v];
-		        var Array_T = new double[v];
+		        var Array_A = new double[sampleCount];
+		        var Array_B = new double[sampleCount];
+		        var Array_P = new double[sampleCount];
+		        var Array_T = new double[sampleCount];
 
 		        for (int i = 0; i < Array_A.Length; i++)
 		        {
@@ -195,7 +195,7 @@ namespace IXVOTIX
 		            cmdArray = IoCtrlPackage.ToRequestArray();
 		            // Command code 3 starts the stream. The request is otherwise built the same
 		            // way as a single transfer.
-		            cmdArray[0] = 3; // начало потока
+		            cmdArray[0] = IoControlPackage.STREAM_START_REQUEST; // начало потока
 		            if (IsDemoMode) { txBytes = cmdTx; status = VS.Write(cmdArray); } else { status = FTDI.FT_Write(HandleFT, cmdArray, cmdTx, ref txBytes); }
 		        }
 

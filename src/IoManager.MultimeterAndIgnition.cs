@@ -14,8 +14,8 @@ namespace IXVOTIX
 				
 				uint TxPipe = 64U;
 				uint RxPipe = 4096U;
-				uint NumBytesToTransferRead = 0U;
-				uint NumBytesToTransferWrite = 0U;
+				uint NumBytesWritten = 0U;
+				uint NumBytesRead = 0U;
 				
 				byte[] txBuffer = new byte[TxPipe]; //TX pipe
 				byte[] rxBuffer = new byte[RxPipe]; //RX pipe
@@ -31,13 +31,13 @@ namespace IXVOTIX
 					{
 						// The simulator reports no byte count, so the full pipe size is assumed
 						// and the length check below passes.
-						NumBytesToTransferRead = TxPipe;
+						NumBytesWritten = TxPipe;
 						ftStatus = VS.Write(txBuffer);
 					}
 					else
 					{
 
-						ftStatus = FTDI.FT_Write(HandleFT, txBuffer, TxPipe, ref NumBytesToTransferRead);
+						ftStatus = FTDI.FT_Write(HandleFT, txBuffer, TxPipe, ref NumBytesWritten);
 					}
 
 				}
@@ -46,19 +46,19 @@ namespace IXVOTIX
 				if (IsDemoMode)
 				{
 					
-					NumBytesToTransferWrite = RxPipe;
+					NumBytesRead = RxPipe;
 					ftStatus = VS.Read(rxBuffer);
 				}
 				else
 				{
-					ftStatus = FTDI.FT_Read(HandleFT, rxBuffer, RxPipe, ref NumBytesToTransferWrite);
+					ftStatus = FTDI.FT_Read(HandleFT, rxBuffer, RxPipe, ref NumBytesRead);
 				}
 				
 
 				
 				// Every transfer must move exactly 64 bytes out and 4096 bytes in. Anything else
 				// triggers recovery, restarts the stream and returns null.
-				if (ftStatus != FT_STATUS.FT_OK || NumBytesToTransferRead != TxPipe || NumBytesToTransferWrite != RxPipe)
+				if (ftStatus != FT_STATUS.FT_OK || NumBytesWritten != TxPipe || NumBytesRead != RxPipe)
 				{
 					IoRecover();
 					DataTransferStreamStart();
@@ -76,35 +76,35 @@ namespace IXVOTIX
 				// index chooses how many 160-byte slots, out of 25 after offset 96, are decoded.
 				// The stored index is updated before decoding, so a read that later fails still
 				// advances it.
-				int newIndex = rxBuffer[6] - StreamPacketIndex;
+				int indexChange = rxBuffer[6] - StreamPacketIndex;
 				StreamPacketIndex = rxBuffer[6];
 				
 
-				if (newIndex < 0)
+				if (indexChange < 0)
 				{
 					
 					// A negative difference means the index wrapped. For example, a difference of
 					// -2 multiplies the count by 23 and skips 2 slots: the offset becomes 96 +
 					// 2*160 = 416.
-					NumFullPackedReceived *= 25 + newIndex;
-					IndexOffset += -newIndex * 160;
+					NumFullPackedReceived *= 25 + indexChange;
+					IndexOffset += -indexChange * 160;
 					
 				}
-				else if (newIndex == 0)
+				else if (indexChange == 0)
 				{
 					
 					// An unchanged index decodes all 25 slots starting at offset 96.
 					NumFullPackedReceived *= 25;
 					
 				}
-				else if (newIndex > 0)
+				else if (indexChange > 0)
 				{
 					
 					// A positive difference decodes only that many slots, taken from the end of
 					// the 25. For example, a difference of 3 multiplies the count by 3 and starts
 					// at 96 + 22*160 = 3616.
-					NumFullPackedReceived *= newIndex;
-					IndexOffset += (25 - newIndex) * 160;
+					NumFullPackedReceived *= indexChange;
+					IndexOffset += (25 - indexChange) * 160;
 					
 				}
 				
@@ -131,10 +131,10 @@ namespace IXVOTIX
 					{
 						// The demo stream always uses 8 bytes per sample: four little-endian
 						// 16-bit words, in channel order A, B, C, D.
-						retValChA0[j] = (int)rxBuffer[8 * j + IndexOffset] + ((int)rxBuffer[8 * j + IndexOffset + 1] << 8);
-						retValChB0[j] = (int)rxBuffer[8 * j + IndexOffset + 2] + ((int)rxBuffer[8 * j + IndexOffset + 3] << 8);
-						retValChC0[j] = (int)rxBuffer[8 * j + IndexOffset + 4] + ((int)rxBuffer[8 * j + IndexOffset + 5] << 8);
-						retValChD0[j] = (int)rxBuffer[8 * j + IndexOffset + 6] + ((int)rxBuffer[8 * j + IndexOffset + 7] << 8);
+						retValChA0[j] = rxBuffer[8 * j + IndexOffset] + (rxBuffer[8 * j + IndexOffset + 1] << 8);
+						retValChB0[j] = rxBuffer[8 * j + IndexOffset + 2] + (rxBuffer[8 * j + IndexOffset + 3] << 8);
+						retValChC0[j] = rxBuffer[8 * j + IndexOffset + 4] + (rxBuffer[8 * j + IndexOffset + 5] << 8);
+						retValChD0[j] = rxBuffer[8 * j + IndexOffset + 6] + (rxBuffer[8 * j + IndexOffset + 7] << 8);
 						if (retValChA0[j] > 4095.0)
 							retValChA0[j] = 4095.0;
 						if (retValChB0[j] > 4095.0)
@@ -157,19 +157,19 @@ namespace IXVOTIX
 				{
 					// The low nibble of byte 1 selects the channel set, and byte 3 selects the
 					// sample width. Mode 3 fills only channels A and B.
-					switch ((int)rxBuffer[1] & 15)
+					switch (rxBuffer[1] & 15)
 					{
 							case 3:
 							{
 								
 								// When byte 3 is above 2, each sample is 16 bits wide: two
 								// little-endian words, 4 bytes per sample.
-								if ((int)rxBuffer[3] > 2)
+								if (rxBuffer[3] > 2)
 								{
 									for (int l = 0; l < retValChA0.Length; l++)
 									{
-										retValChA0[l] = (int)rxBuffer[4 * l + IndexOffset] + ((int)rxBuffer[4 * l + 1 + IndexOffset] << 8);
-										retValChB0[l] = (int)rxBuffer[4 * l + 2 + IndexOffset] + ((int)rxBuffer[4 * l + 3 + IndexOffset] << 8);
+										retValChA0[l] = rxBuffer[4 * l + IndexOffset] + (rxBuffer[4 * l + 1 + IndexOffset] << 8);
+										retValChB0[l] = rxBuffer[4 * l + 2 + IndexOffset] + (rxBuffer[4 * l + 3 + IndexOffset] << 8);
 										if (retValChA0[l] > 4095.0)
 											retValChA0[l] = 4095.0;
 										if (retValChB0[l] > 4095.0)
@@ -186,8 +186,8 @@ namespace IXVOTIX
 									// In 8-bit samples each byte is scaled into the 12-bit range
 									// at its bucket centre. Byte 0 gives 8 and byte 255 gives
 									// 4088.
-									retValChA0[m] = 16.0 * ((double)rxBuffer[2 * m + IndexOffset] + 0.5);
-									retValChB0[m] = 16.0 * ((double)rxBuffer[2 * m + 1 + IndexOffset] + 0.5);
+									retValChA0[m] = 16.0 * (rxBuffer[2 * m + IndexOffset] + 0.5);
+									retValChB0[m] = 16.0 * (rxBuffer[2 * m + 1 + IndexOffset] + 0.5);
 									if (retValChA0[m] > 4095.0)
 										retValChA0[m] = 4095.0;
 									if (retValChB0[m] > 4095.0)
@@ -205,14 +205,14 @@ namespace IXVOTIX
 								// In the four-channel modes the 16-bit layout applies only when
 								// byte 3 is above 3. Otherwise each sample is 4 bytes, one byte
 								// per channel.
-								if ((int)rxBuffer[3] > 3)
+								if (rxBuffer[3] > 3)
 								{
 									for (int n = 0; n < retValChA0.Length; n++)
 									{
-										retValChA0[n] = (double)((int)rxBuffer[8 * n + IndexOffset] + ((int)rxBuffer[8 * n + IndexOffset + 1] << 8));
-										retValChB0[n] = (double)((int)rxBuffer[8 * n + IndexOffset + 2] + ((int)rxBuffer[8 * n + IndexOffset + 3] << 8));
-										retValChC0[n] = (double)((int)rxBuffer[8 * n + IndexOffset + 4] + ((int)rxBuffer[8 * n + IndexOffset + 5] << 8));
-										retValChD0[n] = (double)((int)rxBuffer[8 * n + IndexOffset + 6] + ((int)rxBuffer[8 * n + IndexOffset + 7] << 8));
+										retValChA0[n] = rxBuffer[8 * n + IndexOffset] + (rxBuffer[8 * n + IndexOffset + 1] << 8);
+										retValChB0[n] = rxBuffer[8 * n + IndexOffset + 2] + (rxBuffer[8 * n + IndexOffset + 3] << 8);
+										retValChC0[n] = rxBuffer[8 * n + IndexOffset + 4] + (rxBuffer[8 * n + IndexOffset + 5] << 8);
+										retValChD0[n] = rxBuffer[8 * n + IndexOffset + 6] + (rxBuffer[8 * n + IndexOffset + 7] << 8);
 										if (retValChA0[n] > 4095.0)
 											retValChA0[n] = 4095.0;
 										if (retValChB0[n] > 4095.0)
@@ -234,10 +234,10 @@ namespace IXVOTIX
 								}
 								for (int num = 0; num < retValChA0.Length; num++)
 								{
-									retValChA0[num] = 16.0 * ((double)rxBuffer[4 * num + IndexOffset] + 0.5);
-									retValChB0[num] = 16.0 * ((double)rxBuffer[4 * num + 1 + IndexOffset] + 0.5);
-									retValChC0[num] = 16.0 * ((double)rxBuffer[4 * num + 2 + IndexOffset] + 0.5);
-									retValChD0[num] = 16.0 * ((double)rxBuffer[4 * num + 3 + IndexOffset] + 0.5);
+									retValChA0[num] = 16.0 * (rxBuffer[4 * num + IndexOffset] + 0.5);
+									retValChB0[num] = 16.0 * (rxBuffer[4 * num + 1 + IndexOffset] + 0.5);
+									retValChC0[num] = 16.0 * (rxBuffer[4 * num + 2 + IndexOffset] + 0.5);
+									retValChD0[num] = 16.0 * (rxBuffer[4 * num + 3 + IndexOffset] + 0.5);
 									if (retValChA0[num] > 4095.0)
 										retValChA0[num] = 4095.0;
 									if (retValChB0[num] > 4095.0)
@@ -260,14 +260,14 @@ namespace IXVOTIX
 							default:
 							{
 								
-								if ((int)rxBuffer[3] > 3)
+								if (rxBuffer[3] > 3)
 								{
 									for (int num2 = 0; num2 < retValChA0.Length; num2++)
 									{
-										retValChA0[num2] = (int)rxBuffer[8 * num2 + IndexOffset] + ((int)rxBuffer[8 * num2 + IndexOffset + 1] << 8);
-										retValChB0[num2] = (int)rxBuffer[8 * num2 + IndexOffset + 2] + ((int)rxBuffer[8 * num2 + IndexOffset + 3] << 8);
-										retValChC0[num2] = (int)rxBuffer[8 * num2 + IndexOffset + 4] + ((int)rxBuffer[8 * num2 + IndexOffset + 5] << 8);
-										retValChD0[num2] = (int)rxBuffer[8 * num2 + IndexOffset + 6] + ((int)rxBuffer[8 * num2 + IndexOffset + 7] << 8);
+										retValChA0[num2] = rxBuffer[8 * num2 + IndexOffset] + (rxBuffer[8 * num2 + IndexOffset + 1] << 8);
+										retValChB0[num2] = rxBuffer[8 * num2 + IndexOffset + 2] + (rxBuffer[8 * num2 + IndexOffset + 3] << 8);
+										retValChC0[num2] = rxBuffer[8 * num2 + IndexOffset + 4] + (rxBuffer[8 * num2 + IndexOffset + 5] << 8);
+										retValChD0[num2] = rxBuffer[8 * num2 + IndexOffset + 6] + (rxBuffer[8 * num2 + IndexOffset + 7] << 8);
 										if (retValChA0[num2] > 4095.0)
 											retValChA0[num2] = 4095.0;
 										if (retValChB0[num2] > 4095.0)
@@ -290,10 +290,10 @@ namespace IXVOTIX
 								{
 									for (int num3 = 0; num3 < retValChA0.Length; num3++)
 									{
-										retValChA0[num3] = 16.0 * ((double)rxBuffer[4 * num3 + IndexOffset] + 0.5);
-										retValChB0[num3] = 16.0 * ((double)rxBuffer[4 * num3 + 1 + IndexOffset] + 0.5);
-										retValChC0[num3] = 16.0 * ((double)rxBuffer[4 * num3 + 2 + IndexOffset] + 0.5);
-										retValChD0[num3] = 16.0 * ((double)rxBuffer[4 * num3 + 3 + IndexOffset] + 0.5);
+										retValChA0[num3] = 16.0 * (rxBuffer[4 * num3 + IndexOffset] + 0.5);
+										retValChB0[num3] = 16.0 * (rxBuffer[4 * num3 + 1 + IndexOffset] + 0.5);
+										retValChC0[num3] = 16.0 * (rxBuffer[4 * num3 + 2 + IndexOffset] + 0.5);
+										retValChD0[num3] = 16.0 * (rxBuffer[4 * num3 + 3 + IndexOffset] + 0.5);
 										if (retValChA0[num3] > 4095.0)
 											retValChA0[num3] = 4095.0;
 										if (retValChB0[num3] > 4095.0)
@@ -437,7 +437,7 @@ namespace IXVOTIX
 				// The packet carries raw bytes 0 and 1, the four sample arrays, the means and the
 				// flags. The trailing 0 and false fill the speed and flag slots that this mode
 				// does not use.
-				IoManager.DataPacket retVal = new IoManager.DataPacket(
+				return new IoManager.DataPacket(
 					rxBuffer[0], rxBuffer[1], 
 					retValChA0, retValChB0,
 					retValChC0, retValChD0,
@@ -446,8 +446,6 @@ namespace IXVOTIX
 					dcFlagA, dcFlagB,
 					dcFlagC, dcFlagD,
 					0, false);
-				
-				return retVal;
 			}
 			catch (IndexOutOfRangeException)
 			{
@@ -463,8 +461,8 @@ namespace IXVOTIX
 				FT_STATUS ftStatus = FT_STATUS.FT_OK;
 				uint TxPipe = 64U;
 				uint RxPipe = 4096U;
-				uint NumBytesToTransferRead = 0U;
-				uint NumBytesToTransferWrite = 0U;
+				uint NumBytesWritten = 0U;
+				uint NumBytesRead = 0U;
 				
 				byte[] txBuffer = new byte[TxPipe]; //TX pipe
 				byte[] rxBuffer = new byte[RxPipe]; //RX pipe
@@ -479,13 +477,13 @@ namespace IXVOTIX
 
 					if (IsDemoMode)
 					{
-						NumBytesToTransferRead = TxPipe;
+						NumBytesWritten = TxPipe;
 						ftStatus = VS.Write(txBuffer);
 					}
 					else
 					{
 
-						ftStatus = FTDI.FT_Write(HandleFT, txBuffer, TxPipe, ref NumBytesToTransferRead);
+						ftStatus = FTDI.FT_Write(HandleFT, txBuffer, TxPipe, ref NumBytesWritten);
 					}
 
 				}
@@ -494,17 +492,17 @@ namespace IXVOTIX
 				if (IsDemoMode)
 				{
 					
-					NumBytesToTransferWrite = RxPipe;
+					NumBytesRead = RxPipe;
 					ftStatus = VS.Read(rxBuffer);
 				}
 				else
 				{
-					ftStatus = FTDI.FT_Read(HandleFT, rxBuffer, RxPipe, ref NumBytesToTransferWrite);
+					ftStatus = FTDI.FT_Read(HandleFT, rxBuffer, RxPipe, ref NumBytesRead);
 				}
 				
 
 				
-				if (ftStatus != FT_STATUS.FT_OK || NumBytesToTransferRead != TxPipe || NumBytesToTransferWrite != RxPipe)
+				if (ftStatus != FT_STATUS.FT_OK || NumBytesWritten != TxPipe || NumBytesRead != RxPipe)
 				{
 					throw new Exception(AppStrings.IoManagerUsbErrorText);
 				}
@@ -521,13 +519,13 @@ namespace IXVOTIX
 			try
 			{
 				FT_STATUS ftStatus = FT_STATUS.FT_OK;
-				ushort persTemp;
+				ushort pretrigCoefficient;
 				
-				persTemp = 0;
+				pretrigCoefficient = 0;
 				uint TxPipe = 64U;
 				uint RxPipe = 4096U;
-				uint NumBytesToTransferRead = 0U;
-				uint NumBytesToTransferWrite = 0U;
+				uint NumBytesWritten = 0U;
+				uint NumBytesRead = 0U;
 				
 				byte[] txBuffer = new byte[TxPipe]; //TX pipe
 				byte[] rxBuffer = new byte[RxPipe]; //RX pipe
@@ -536,21 +534,21 @@ namespace IXVOTIX
 				{
 
 					txBuffer = IoCtrlPackage.ToRequestArray();
-					txBuffer[0] = 11;
+					txBuffer[0] = IoControlPackage.DISTRIBUTOR_IGNITION_REQUEST;
 
 				// Bytes 8 and 9 of the request are read back before sending. A nonzero value makes
 				// the method drop the first and last samples further down.
-				persTemp = (ushort)((int)txBuffer[8] + ((int)txBuffer[9] << 8));
+				pretrigCoefficient = (ushort)(txBuffer[8] + (txBuffer[9] << 8));
 
 					if (IsDemoMode)
 					{
-						NumBytesToTransferRead = TxPipe;
+						NumBytesWritten = TxPipe;
 						ftStatus = VS.Write(txBuffer);
 					}
 					else
 					{
 
-						ftStatus = FTDI.FT_Write(HandleFT, txBuffer, TxPipe, ref NumBytesToTransferRead);
+						ftStatus = FTDI.FT_Write(HandleFT, txBuffer, TxPipe, ref NumBytesWritten);
 					}
 
 				}
@@ -559,17 +557,17 @@ namespace IXVOTIX
 				if (IsDemoMode)
 				{
 					
-					NumBytesToTransferWrite = RxPipe;
+					NumBytesRead = RxPipe;
 					ftStatus = VS.Read(rxBuffer);
 				}
 				else
 				{
-					ftStatus = FTDI.FT_Read(HandleFT, rxBuffer, RxPipe, ref NumBytesToTransferWrite);
+					ftStatus = FTDI.FT_Read(HandleFT, rxBuffer, RxPipe, ref NumBytesRead);
 				}
 				
 
 				
-				if (ftStatus != FT_STATUS.FT_OK || NumBytesToTransferRead != TxPipe || NumBytesToTransferWrite != RxPipe)
+				if (ftStatus != FT_STATUS.FT_OK || NumBytesWritten != TxPipe || NumBytesRead != RxPipe)
 				{
 					IoRecover();
 					return null;
@@ -600,10 +598,10 @@ namespace IXVOTIX
 					
 					// In distributor mode the four words per sample are interval, B, C, then A
 					// last. The wasted-spark layout is interval, A, B, C.
-					retValInterval[j] = (double)((int)rxBuffer[8 * j + 96] + ((int)rxBuffer[8 * j + 96 + 1] << 8));
-					retValChB0[j] = (double)((int)rxBuffer[8 * j + 96 + 2] + ((int)rxBuffer[8 * j + 96 + 3] << 8));
-					retValChC0[j] = (double)((int)rxBuffer[8 * j + 96 + 4] + ((int)rxBuffer[8 * j + 96 + 5] << 8));
-					retValChA0[j] = (double)((int)rxBuffer[8 * j + 96 + 6] + ((int)rxBuffer[8 * j + 96 + 7] << 8));
+					retValInterval[j] = rxBuffer[8 * j + 96] + (rxBuffer[8 * j + 96 + 1] << 8);
+					retValChB0[j] = rxBuffer[8 * j + 96 + 2] + (rxBuffer[8 * j + 96 + 3] << 8);
+					retValChC0[j] = rxBuffer[8 * j + 96 + 4] + (rxBuffer[8 * j + 96 + 5] << 8);
+					retValChA0[j] = rxBuffer[8 * j + 96 + 6] + (rxBuffer[8 * j + 96 + 7] << 8);
 					
 					if (retValInterval[j] > 4095.0) { retValInterval[j] = 4095.0; }
 					if (retValChA0[j] > 4095.0) { retValChA0[j] = 4095.0; }
@@ -617,7 +615,7 @@ namespace IXVOTIX
 					
 				}
 				
-				if (persTemp != 0)
+				if (pretrigCoefficient != 0)
 				{
 					// Trimming removes one sample from each end: count-2 values copied from index
 					// 1. A count of 2 leaves empty arrays.
@@ -694,20 +692,20 @@ namespace IXVOTIX
 				
 				// Bytes 24 to 27 hold a little-endian 32-bit count. Zero maps to 0 to avoid
 				// dividing by zero.
-				int persInt1 = (int)rxBuffer[24] + ((int)rxBuffer[25] << 8) + ((int)rxBuffer[26] << 16) + ((int)rxBuffer[27] << 24);
+				int rpm = rxBuffer[24] + (rxBuffer[25] << 8) + (rxBuffer[26] << 16) + (rxBuffer[27] << 24);
 				
 				// The divisor is 4 times the count here and 2 times in wasted-spark mode. For
 				// example, a count of 1,000,000 gives 8.64e9 / 4e6 = 2160.
-				persInt1 = ((persInt1 == 0) ? 0 : ((int)Math.Round(8.64e+09 / (double)(4 * persInt1))));
+				rpm = ((rpm == 0) ? 0 : ((int)Math.Round(8.64e+09 / (4 * rpm))));
 				
-				if (persInt1 < 0) { persInt1 = 0; }
+				if (rpm < 0) { rpm = 0; }
 				// The result is limited to 0..9999 and then rounded to the nearest 10. For
 				// example, 2163 becomes 2160 and 9999 becomes 10000.
-				if (persInt1 > 9999) { persInt1 = 9999; }
+				if (rpm > 9999) { rpm = 9999; }
 				
-				persInt1 = 10 * (int)Math.Round((double)persInt1 / 10.0);
+				rpm = 10 * (int)Math.Round(rpm / 10.0);
 				
-				IoManager.DataPacket retVal = new IoManager.DataPacket(
+				return new IoManager.DataPacket(
 					rxBuffer[0],
 					rxBuffer[1],
 					retValInterval,
@@ -716,10 +714,8 @@ namespace IXVOTIX
 					retValChC0,
 					retValDwell, retValVolt,
 					retValAmp, retValPowerWatt,
-					persInt1,
-					((int)rxBuffer[6] != 0) ? true : false);
-				
-				return retVal;
+					rpm,
+					rxBuffer[6] != 0);
 			}
 			catch (Exception)
 			{
@@ -733,13 +729,13 @@ namespace IXVOTIX
 			try
 			{
 				FT_STATUS ftStatus = FT_STATUS.FT_OK;
-				ushort persTemp;
+				ushort pretrigCoefficient;
 				
-				persTemp = 0;
+				pretrigCoefficient = 0;
 				uint TxPipe = 64U;
 				uint RxPipe = 4096U;
-				uint NumBytesToTransferRead = 0U;
-				uint NumBytesToTransferWrite = 0U;
+				uint NumBytesWritten = 0U;
+				uint NumBytesRead = 0U;
 				
 				byte[] txBuffer = new byte[TxPipe]; //TX pipe
 				byte[] rxBuffer = new byte[RxPipe]; //RX pipe
@@ -748,19 +744,19 @@ namespace IXVOTIX
 				{
 
 					txBuffer = IoCtrlPackage.ToRequestArray();
-					txBuffer[0] = 12;
+					txBuffer[0] = IoControlPackage.DIS_1C2P_IGNITION_REQUEST;
 
-				persTemp = (ushort)((int)txBuffer[8] + ((int)txBuffer[9] << 8));
+				pretrigCoefficient = (ushort)(txBuffer[8] + (txBuffer[9] << 8));
 
 					if (IsDemoMode)
 					{
-						NumBytesToTransferRead = TxPipe;
+						NumBytesWritten = TxPipe;
 						ftStatus = VS.Write(txBuffer);
 					}
 					else
 					{
 
-						ftStatus = FTDI.FT_Write(HandleFT, txBuffer, TxPipe, ref NumBytesToTransferRead);
+						ftStatus = FTDI.FT_Write(HandleFT, txBuffer, TxPipe, ref NumBytesWritten);
 					}
 
 				}
@@ -769,17 +765,17 @@ namespace IXVOTIX
 				if (IsDemoMode)
 				{
 					
-					NumBytesToTransferWrite = RxPipe;
+					NumBytesRead = RxPipe;
 					ftStatus = VS.Read(rxBuffer);
 				}
 				else
 				{
-					ftStatus = FTDI.FT_Read(HandleFT, rxBuffer, RxPipe, ref NumBytesToTransferWrite);
+					ftStatus = FTDI.FT_Read(HandleFT, rxBuffer, RxPipe, ref NumBytesRead);
 				}
 				
 
 				
-				if (ftStatus != FT_STATUS.FT_OK || NumBytesToTransferRead != TxPipe || NumBytesToTransferWrite != RxPipe)
+				if (ftStatus != FT_STATUS.FT_OK || NumBytesWritten != TxPipe || NumBytesRead != RxPipe)
 				{
 					IoRecover();
 					return null;
@@ -808,10 +804,10 @@ namespace IXVOTIX
 				for (int j = 0; j < retValInterval.Length; j++)
 				{
 					
-					retValInterval[j] = (double)((int)rxBuffer[8 * j + 96] + ((int)rxBuffer[8 * j + 96 + 1] << 8));
-					retValChA0[j] = (double)((int)rxBuffer[8 * j + 96 + 2] + ((int)rxBuffer[8 * j + 96 + 3] << 8));
-					retValChB0[j] = (double)((int)rxBuffer[8 * j + 96 + 4] + ((int)rxBuffer[8 * j + 96 + 5] << 8));
-					retValChC0[j] = (double)((int)rxBuffer[8 * j + 96 + 6] + ((int)rxBuffer[8 * j + 96 + 7] << 8));
+					retValInterval[j] = rxBuffer[8 * j + 96] + (rxBuffer[8 * j + 96 + 1] << 8);
+					retValChA0[j] = rxBuffer[8 * j + 96 + 2] + (rxBuffer[8 * j + 96 + 3] << 8);
+					retValChB0[j] = rxBuffer[8 * j + 96 + 4] + (rxBuffer[8 * j + 96 + 5] << 8);
+					retValChC0[j] = rxBuffer[8 * j + 96 + 6] + (rxBuffer[8 * j + 96 + 7] << 8);
 					
 					if (retValInterval[j] > 4095.0) { retValInterval[j] = 4095.0; }
 					if (retValChA0[j] > 4095.0) { retValChA0[j] = 4095.0; }
@@ -825,7 +821,7 @@ namespace IXVOTIX
 					
 				}
 				
-				if (persTemp != 0)
+				if (pretrigCoefficient != 0)
 				{
 					NumFullPackedReceived -= 2;
 					
@@ -899,18 +895,18 @@ namespace IXVOTIX
 					
 				}
 				
-				int persInt1 = (int)rxBuffer[24] + ((int)rxBuffer[25] << 8) + ((int)rxBuffer[26] << 16) + ((int)rxBuffer[27] << 24);
+				int rpm = rxBuffer[24] + (rxBuffer[25] << 8) + (rxBuffer[26] << 16) + (rxBuffer[27] << 24);
 				
 				// The halved divisor relative to distributor mode doubles the result for the same
 				// count. For example, 1,000,000 gives 4320.
-				persInt1 = ((persInt1 == 0) ? 0 : ((int)Math.Round(8.64e+09 / (double)(2 * persInt1))));
+				rpm = ((rpm == 0) ? 0 : ((int)Math.Round(8.64e+09 / (2 * rpm))));
 				
-				if (persInt1 < 0) { persInt1 = 0; }
-				if (persInt1 > 9999) { persInt1 = 9999; }
+				if (rpm < 0) { rpm = 0; }
+				if (rpm > 9999) { rpm = 9999; }
 				
-				persInt1 = 10 * (int)Math.Round((double)persInt1 / 10.0);
+				rpm = 10 * (int)Math.Round(rpm / 10.0);
 				
-				IoManager.DataPacket retVal = new IoManager.DataPacket(
+				return new IoManager.DataPacket(
 					rxBuffer[0],
 					rxBuffer[1],
 					retValInterval,
@@ -921,10 +917,8 @@ namespace IXVOTIX
 					retValVoltPlus,
 					retValVoltMinus,
 					retValPowerWatt,
-					persInt1,
+					rpm,
 					false);
-				
-				return retVal;
 			}
 			catch (Exception)
 			{

@@ -718,7 +718,7 @@ namespace IXVOTIX
             try
             {
                 FT_STATUS rtn = FT_STATUS.FT_OK;
-                ushort num;
+                ushort pretrigCoefficient;
                 uint numBytesToSendReceive = 64;
                 uint numBytesRequestedToRead = 0x1000; // 4096
                 uint numBytesWrittenOrRead = 0;
@@ -736,7 +736,7 @@ namespace IXVOTIX
 
                     // The pretrigger coefficient is read back from the request so the response can
                     // be trimmed later with the same value that was sent.
-                    num = (ushort)(request[8] + (request[9] << 8));
+                    pretrigCoefficient = (ushort)(request[8] + (request[9] << 8));
 
                     // In demo mode the byte counts are set to the full size by hand, so only the
                     // status from the simulated device can fail the check below.
@@ -820,7 +820,7 @@ namespace IXVOTIX
                 // When the pretrigger coefficient sent in request bytes 8..9 is nonzero, the first
                 // and last samples are dropped. After the loop, packetAch equals the sample count,
                 // so n samples become n-2 taken from indices 1..n-2.
-                if (num != 0)
+                if (pretrigCoefficient != 0)
                 {
                     packetAch -= 2;
                     double[] dataChannel0Trim;
@@ -928,12 +928,10 @@ namespace IXVOTIX
                 // 3460 and 9999 becomes 10000.
                 spin = (int)(10 * Math.Round(spin / (double)10));
 
-                DataPacket pkt = new DataPacket(
+                return new DataPacket(
                     respond[0], respond[1],
                     dataChannel0, dataChannel1, dataChannel2, dataChannel3,
                     offsetChannel0, offsetChannel1, offsetChannel2, offsetChannel3, spin, false);
-
-                return pkt;
             }
             catch (Exception)
             {
@@ -1100,14 +1098,14 @@ namespace IXVOTIX
 						throw new Exception(AppStrings.IoManagerDeviceErrorText);
 					}
 
-					// The port is set to 3,000,000 baud, 8N1, with flow control mode 0x100, and
+					// The port is set to 3,000,000 baud, 8N1, with RTS/CTS flow control, and
 					// both buffers are purged before the first command.
 					FTDI.FT_SetBaudRate(HandleFT, 3000000);
-					FTDI.FT_SetDataCharacteristics(HandleFT, 8, 0, 0); // 8 data bits, 1 stop bit, no parity
-					FTDI.FT_SetFlowControl(HandleFT, 0x100, 0, 0);
+					FTDI.FT_SetDataCharacteristics(HandleFT, FT_BITS.FT_BITS_8, FT_STOP_BITS.FT_STOP_BITS_1, FT_PARITY.FT_PARITY_NONE);
+					FTDI.FT_SetFlowControl(HandleFT, FT_FLOW_CONTROL.FT_FLOW_RTS_CTS, 0, 0);
 					FTDI.FT_SetTimeouts(HandleFT, ReadTimeout, 1000);
 
-					FTDI.FT_Purge(HandleFT, 3); // FT_PURGE_TX + FT_PURGE_RX
+					FTDI.FT_Purge(HandleFT, FT_PURGE.FT_PURGE_RX | FT_PURGE.FT_PURGE_TX);
 				}
 
 				// ...заполнение пакета запроса согласно настройкам контрола и частоте

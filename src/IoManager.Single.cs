@@ -61,7 +61,7 @@ namespace IXVOTIX
                 }
                 // From here on the same request buffer is reused, and only the first byte is
                 // changed for each command.
-                outBufMin[0] = 0x06;
+                outBufMin[0] = IoControlPackage.POLL_REQUEST;
                 do
                 {
                     // Cancellation is checked before each poll. On cancel a stop command is sent
@@ -69,7 +69,7 @@ namespace IXVOTIX
                     // returns null.
                     if (backWorker.CancellationPending == true)
                     {
-                        outBufMin[0] = 0x08; // stop while recording
+                        outBufMin[0] = IoControlPackage.CANCEL_REQUEST; // stop while recording
                         if (IsDemoMode)
                         {
                             bytesWritten = bytesSent;
@@ -118,7 +118,7 @@ namespace IXVOTIX
                 } while (inBufMax[0x06] != 0xFF);    // data acquired
                 // The reply to this request holds the header, the supply voltages and the sample
                 // data that are decoded below.
-                outBufMin[0] = 0x07;             // request data
+                outBufMin[0] = IoControlPackage.READ_SINGLE_REQUEST; // request data
                 if (IsDemoMode)
                 {
                     bytesWritten = bytesSent;

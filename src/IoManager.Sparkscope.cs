@@ -20,7 +20,7 @@ namespace IXVOTIX
                 UInt32 RX_Size = 4096;
                 byte[] TX_Buf = new byte[TX_Size];
                 byte[] RX_Buf = new byte[RX_Size];
-                UInt16 TotalSampleReq = 0;
+                UInt16 pretrigCoefficient = 0;
                 object ComLock = new object();
                 lock (ComLock)
                 {
@@ -28,10 +28,10 @@ namespace IXVOTIX
                     TX_Buf = IoCtrlPackage.ToRequestArray();
                     // Byte 0 of the request is overwritten with 9 after serialisation, whatever
                     // ToRequestArray put there.
-                    TX_Buf[0] = 9;
-                    // The requested sample count is a little-endian 16-bit value in request bytes
+                    TX_Buf[0] = IoControlPackage.SPARKSCOPE_NORMAL_REQUEST;
+                    // The pretrigger coefficient is a little-endian 16-bit value in request bytes
                     // 8 and 9. Zero means no trimming of the edge samples below.
-                    TotalSampleReq = (UInt16)(TX_Buf[8] + (TX_Buf[9] << 8));
+                    pretrigCoefficient = (UInt16)(TX_Buf[8] + (TX_Buf[9] << 8));
                     
                     // In demo mode the simulated scope is used, and the written count is preset to
                     // the full frame size so the length check below passes.
@@ -61,7 +61,7 @@ namespace IXVOTIX
                     return null;
                 }else 
                 {
-                    return DecodeSparkscope(RX_Buf, TotalSampleReq);
+                    return DecodeSparkscope(RX_Buf, pretrigCoefficient);
                 }
             }
             catch (Exception)
@@ -82,10 +82,10 @@ namespace IXVOTIX
         }
 
         /// <summary>
-        /// Decodes a Sparkscope answer. TotalSampleReq is the sample count of the request; when it
-        /// is not zero the edge samples are trimmed.
+        /// Decodes a Sparkscope answer. pretrigCoefficient is the one of the request; when it is
+        /// not zero the edge samples are trimmed.
         /// </summary>
-        private DataPacket DecodeSparkscope(byte[] RX_Buf, UInt16 TotalSampleReq)
+        private DataPacket DecodeSparkscope(byte[] RX_Buf, UInt16 pretrigCoefficient)
         {
                     // The sample count is a little-endian 16-bit value in response bytes 4 and 5.
                     // For example, bytes 0x20 and 0x01 give 288.
@@ -438,11 +438,11 @@ namespace IXVOTIX
                             break;
 
                     }
-                    // When the request asked for a sample count, the first two and last two
+                    // When the request carried a pretrigger coefficient, the first two and last two
                     // samples are dropped. For example, dataSize 10 becomes 6, and the new arrays
                     // hold source indices 2 to 7. This needs dataSize of at least 4, or the array
                     // length goes negative.
-                    if (TotalSampleReq != 0)
+                    if (pretrigCoefficient != 0)
                     {
                         dataSize -= 4;
                         double[] SampleAr = new double[dataSize];
@@ -465,10 +465,10 @@ namespace IXVOTIX
                     // Four temperatures are stored as 4-byte floats at bytes 8, 12, 16 and 20.
                     // BitConverter uses the machine's byte order, which is little-endian on x86
                     // Windows.
-                    double TempA = (double)BitConverter.ToSingle(RX_Buf, 8);
-                    double TempB = (double)BitConverter.ToSingle(RX_Buf, 12);
-                    double TempC = (double)BitConverter.ToSingle(RX_Buf, 16);
-                    double TempD = (double)BitConverter.ToSingle(RX_Buf, 20);
+                    double TempA = BitConverter.ToSingle(RX_Buf, 8);
+                    double TempB = BitConverter.ToSingle(RX_Buf, 12);
+                    double TempC = BitConverter.ToSingle(RX_Buf, 16);
+                    double TempD = BitConverter.ToSingle(RX_Buf, 20);
 
                     // NaN and infinity are replaced with 0 before the range check, because NaN
                     // fails both comparisons and would otherwise get through.
@@ -536,8 +536,7 @@ namespace IXVOTIX
                     }
                     // The packet keeps the raw header bytes 0 and 1 alongside the processed
                     // samples and temperatures.
-                    DataPacket NewPacket = new DataPacket(RX_Buf[0], RX_Buf[1], SampleA, SampleB, SampleC, SampleD, TempA, TempB, TempC, TempD);
-                    return NewPacket;
+                    return new DataPacket(RX_Buf[0], RX_Buf[1], SampleA, SampleB, SampleC, SampleD, TempA, TempB, TempC, TempD);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace IXVOTIX
                     // The request is built from the current control package, and only byte 0 is
                     // replaced with the command code.
                     OutputBufferFT = IoCtrlPackage.ToRequestArray();
-                    OutputBufferFT[0] = 0x04; // stream read command
+                    OutputBufferFT[0] = IoControlPackage.STREAM_READ_REQUEST; // stream read command
                     if (IsDemoMode)
                     {
                         BytesReturned = BytesToWrite;
@@ -131,7 +131,7 @@ namespace IXVOTIX
                             // result always stays inside 0 to 4095.
                             for (int i = 0; i < CHA.Length; i++)
                             {
-                                CHA[i] = (double)16 * (InputBufferFT[i + BufferOffset] + 0.5d);
+                                CHA[i] = 16 * (InputBufferFT[i + BufferOffset] + 0.5d);
                                 if (CHA[i] > 4095) CHA[i] = 4095;
                                 if (CHA[i] < 0) CHA[i] = 0;
                             }
@@ -151,7 +151,7 @@ namespace IXVOTIX
                         {
                             for (int i = 0; i < CHB.Length; i++)
                             {
-                                CHB[i] = (double)16 * (InputBufferFT[i + BufferOffset] + 0.5d);
+                                CHB[i] = 16 * (InputBufferFT[i + BufferOffset] + 0.5d);
                                 if (CHB[i] > 4095) CHB[i] = 4095;
                                 if (CHB[i] < 0) CHB[i] = 0;
                             }
@@ -176,8 +176,8 @@ namespace IXVOTIX
                         {
                             for (int i = 0; i < CHA.Length; i++)
                             {
-                                CHA[i] = (double)16 * (InputBufferFT[2 * i + BufferOffset] + 0.5d);
-                                CHB[i] = (double)16 * (InputBufferFT[2 * i + 1 + BufferOffset] + 0.5d);
+                                CHA[i] = 16 * (InputBufferFT[2 * i + BufferOffset] + 0.5d);
+                                CHB[i] = 16 * (InputBufferFT[2 * i + 1 + BufferOffset] + 0.5d);
                                 if (CHA[i] > 4095) CHA[i] = 4095;
                                 if (CHB[i] > 4095) CHB[i] = 4095;
                                 if (CHA[i] < 0) CHA[i] = 0;
@@ -199,7 +199,7 @@ namespace IXVOTIX
                         {
                             for (int i = 0; i < CHC.Length; i++)
                             {
-                                CHC[i] = (double)16 * (InputBufferFT[i + BufferOffset] + 0.5d);
+                                CHC[i] = 16 * (InputBufferFT[i + BufferOffset] + 0.5d);
                                 if (CHC[i] > 4095) CHC[i] = 4095;
                                 if (CHC[i] < 0) CHC[i] = 0;
                             }
@@ -222,8 +222,8 @@ namespace IXVOTIX
                         {
                             for (int i = 0; i < CHA.Length; i++)
                             {
-                                CHA[i] = (double)16 * (InputBufferFT[2 * i + BufferOffset] + 0.5d);
-                                CHC[i] = (double)16 * (InputBufferFT[2 * i + 1 + BufferOffset] + 0.5d);
+                                CHA[i] = 16 * (InputBufferFT[2 * i + BufferOffset] + 0.5d);
+                                CHC[i] = 16 * (InputBufferFT[2 * i + 1 + BufferOffset] + 0.5d);
                                 if (CHA[i] > 4095) CHA[i] = 4095;
                                 if (CHC[i] > 4095) CHC[i] = 4095;
                                 if (CHA[i] < 0) CHA[i] = 0;
@@ -248,8 +248,8 @@ namespace IXVOTIX
                         {
                             for (int i = 0; i < CHB.Length; i++)
                             {
-                                CHB[i] = (double)16 * (InputBufferFT[2 * i + BufferOffset] + 0.5d);
-                                CHC[i] = (double)16 * (InputBufferFT[2 * i + 1 + BufferOffset] + 0.5d);
+                                CHB[i] = 16 * (InputBufferFT[2 * i + BufferOffset] + 0.5d);
+                                CHC[i] = 16 * (InputBufferFT[2 * i + 1 + BufferOffset] + 0.5d);
                                 if (CHB[i] > 4095) CHB[i] = 4095;
                                 if (CHC[i] > 4095) CHC[i] = 4095;
                                 if (CHB[i] < 0) CHB[i] = 0;
@@ -284,10 +284,10 @@ namespace IXVOTIX
                         {
                             for (int i = 0; i < CHA.Length; i++)
                             {
-                                CHA[i] = (double)16 * (InputBufferFT[4 * i + BufferOffset] + 0.5d);
-                                CHB[i] = (double)16 * (InputBufferFT[4 * i + BufferOffset + 1] + 0.5d);
-                                CHC[i] = (double)16 * (InputBufferFT[4 * i + BufferOffset + 2] + 0.5d);
-                                CHD[i] = (double)16 * (InputBufferFT[4 * i + BufferOffset + 3] + 0.5d);
+                                CHA[i] = 16 * (InputBufferFT[4 * i + BufferOffset] + 0.5d);
+                                CHB[i] = 16 * (InputBufferFT[4 * i + BufferOffset + 1] + 0.5d);
+                                CHC[i] = 16 * (InputBufferFT[4 * i + BufferOffset + 2] + 0.5d);
+                                CHD[i] = 16 * (InputBufferFT[4 * i + BufferOffset + 3] + 0.5d);
                                 if (CHA[i] > 4095) CHA[i] = 4095;
                                 if (CHB[i] > 4095) CHB[i] = 4095;
                                 if (CHC[i] > 4095) CHC[i] = 4095;
@@ -313,7 +313,7 @@ namespace IXVOTIX
                         {
                             for (int i = 0; i < CHD.Length; i++)
                             {
-                                CHD[i] = (double)16 * (InputBufferFT[i + BufferOffset] + 0.5d);
+                                CHD[i] = 16 * (InputBufferFT[i + BufferOffset] + 0.5d);
                                 if (CHD[i] > 4095) CHD[i] = 4095;
                                 if (CHD[i] < 0) CHD[i] = 0;
                             }
@@ -336,8 +336,8 @@ namespace IXVOTIX
                         {
                             for (int i = 0; i < CHA.Length; i++)
                             {
-                                CHA[i] = (double)16 * (InputBufferFT[2 * i + BufferOffset] + 0.5d);
-                                CHD[i] = (double)16 * (InputBufferFT[2 * i + 1 + BufferOffset] + 0.5d);
+                                CHA[i] = 16 * (InputBufferFT[2 * i + BufferOffset] + 0.5d);
+                                CHD[i] = 16 * (InputBufferFT[2 * i + 1 + BufferOffset] + 0.5d);
                                 if (CHA[i] > 4095) CHA[i] = 4095;
                                 if (CHD[i] > 4095) CHD[i] = 4095;
                                 if (CHA[i] < 0) CHA[i] = 0;
@@ -362,8 +362,8 @@ namespace IXVOTIX
                         {
                             for (int i = 0; i < CHB.Length; i++)
                             {
-                                CHB[i] = (double)16 * (InputBufferFT[2 * i + BufferOffset] + 0.5d);
-                                CHD[i] = (double)16 * (InputBufferFT[2 * i + 1 + BufferOffset] + 0.5d);
+                                CHB[i] = 16 * (InputBufferFT[2 * i + BufferOffset] + 0.5d);
+                                CHD[i] = 16 * (InputBufferFT[2 * i + 1 + BufferOffset] + 0.5d);
                                 if (CHB[i] > 4095) CHB[i] = 4095;
                                 if (CHD[i] > 4095) CHD[i] = 4095;
                                 if (CHB[i] < 0) CHB[i] = 0;
@@ -394,10 +394,10 @@ namespace IXVOTIX
                         {
                             for (int i = 0; i < CHA.Length; i++)
                             {
-                                CHA[i] = (double)16 * (InputBufferFT[4 * i + BufferOffset] + 0.5d);
-                                CHB[i] = (double)16 * (InputBufferFT[4 * i + BufferOffset + 1] + 0.5d);
-                                CHC[i] = (double)16 * (InputBufferFT[4 * i + BufferOffset + 2] + 0.5d);
-                                CHD[i] = (double)16 * (InputBufferFT[4 * i + BufferOffset + 3] + 0.5d);
+                                CHA[i] = 16 * (InputBufferFT[4 * i + BufferOffset] + 0.5d);
+                                CHB[i] = 16 * (InputBufferFT[4 * i + BufferOffset + 1] + 0.5d);
+                                CHC[i] = 16 * (InputBufferFT[4 * i + BufferOffset + 2] + 0.5d);
+                                CHD[i] = 16 * (InputBufferFT[4 * i + BufferOffset + 3] + 0.5d);
                                 if (CHA[i] > 4095) CHA[i] = 4095;
                                 if (CHB[i] > 4095) CHB[i] = 4095;
                                 if (CHC[i] > 4095) CHC[i] = 4095;
@@ -426,8 +426,8 @@ namespace IXVOTIX
                         {
                             for (int i = 0; i < CHC.Length; i++)
                             {
-                                CHC[i] = (double)16 * (InputBufferFT[2 * i + BufferOffset] + 0.5d);
-                                CHD[i] = (double)16 * (InputBufferFT[2 * i + 1 + BufferOffset] + 0.5d);
+                                CHC[i] = 16 * (InputBufferFT[2 * i + BufferOffset] + 0.5d);
+                                CHD[i] = 16 * (InputBufferFT[2 * i + 1 + BufferOffset] + 0.5d);
                                 if (CHC[i] > 4095) CHC[i] = 4095;
                                 if (CHD[i] > 4095) CHD[i] = 4095;
                                 if (CHC[i] < 0) CHC[i] = 0;
@@ -458,10 +458,10 @@ namespace IXVOTIX
                         {
                             for (int i = 0; i < CHA.Length; i++)
                             {
-                                CHA[i] = (double)16 * (InputBufferFT[4 * i + BufferOffset] + 0.5d);
-                                CHB[i] = (double)16 * (InputBufferFT[4 * i + BufferOffset + 1] + 0.5d);
-                                CHC[i] = (double)16 * (InputBufferFT[4 * i + BufferOffset + 2] + 0.5d);
-                                CHD[i] = (double)16 * (InputBufferFT[4 * i + BufferOffset + 3] + 0.5d);
+                                CHA[i] = 16 * (InputBufferFT[4 * i + BufferOffset] + 0.5d);
+                                CHB[i] = 16 * (InputBufferFT[4 * i + BufferOffset + 1] + 0.5d);
+                                CHC[i] = 16 * (InputBufferFT[4 * i + BufferOffset + 2] + 0.5d);
+                                CHD[i] = 16 * (InputBufferFT[4 * i + BufferOffset + 3] + 0.5d);
                                 if (CHA[i] > 4095) CHA[i] = 4095;
                                 if (CHB[i] > 4095) CHB[i] = 4095;
                                 if (CHC[i] > 4095) CHC[i] = 4095;
@@ -496,10 +496,10 @@ namespace IXVOTIX
                         {
                             for (int i = 0; i < CHB.Length; i++)
                             {
-                                CHA[i] = (double)16 * (InputBufferFT[4 * i + BufferOffset] + 0.5d);
-                                CHB[i] = (double)16 * (InputBufferFT[4 * i + BufferOffset + 1] + 0.5d);
-                                CHC[i] = (double)16 * (InputBufferFT[4 * i + BufferOffset + 2] + 0.5d);
-                                CHD[i] = (double)16 * (InputBufferFT[4 * i + BufferOffset + 3] + 0.5d);
+                                CHA[i] = 16 * (InputBufferFT[4 * i + BufferOffset] + 0.5d);
+                                CHB[i] = 16 * (InputBufferFT[4 * i + BufferOffset + 1] + 0.5d);
+                                CHC[i] = 16 * (InputBufferFT[4 * i + BufferOffset + 2] + 0.5d);
+                                CHD[i] = 16 * (InputBufferFT[4 * i + BufferOffset + 3] + 0.5d);
                                 if (CHA[i] > 4095) CHA[i] = 4095;
                                 if (CHB[i] > 4095) CHB[i] = 4095;
                                 if (CHC[i] > 4095) CHC[i] = 4095;
@@ -534,10 +534,10 @@ namespace IXVOTIX
                         {
                             for (int i = 0; i < CHA.Length; i++)
                             {
-                                CHA[i] = (double)16 * (InputBufferFT[4 * i + BufferOffset] + 0.5d);
-                                CHB[i] = (double)16 * (InputBufferFT[4 * i + BufferOffset + 1] + 0.5d);
-                                CHC[i] = (double)16 * (InputBufferFT[4 * i + BufferOffset + 2] + 0.5d);
-                                CHD[i] = (double)16 * (InputBufferFT[4 * i + BufferOffset + 3] + 0.5d);
+                                CHA[i] = 16 * (InputBufferFT[4 * i + BufferOffset] + 0.5d);
+                                CHB[i] = 16 * (InputBufferFT[4 * i + BufferOffset + 1] + 0.5d);
+                                CHC[i] = 16 * (InputBufferFT[4 * i + BufferOffset + 2] + 0.5d);
+                                CHD[i] = 16 * (InputBufferFT[4 * i + BufferOffset + 3] + 0.5d);
                                 if (CHA[i] > 4095) CHA[i] = 4095;
                                 if (CHB[i] > 4095) CHB[i] = 4095;
                                 if (CHC[i] > 4095) CHC[i] = 4095;
@@ -611,7 +611,7 @@ namespace IXVOTIX
                 lock (new object())
                 {
                     OutputBufferFT = IoCtrlPackage.ToRequestArray();
-                    OutputBufferFT[0] = 0x05; // stream cancel command
+                    OutputBufferFT[0] = IoControlPackage.STREAM_CANCEL_REQUEST; // stream cancel command
                     if (IsDemoMode)
                     {
                         BytesReturned = BytesToWrite;

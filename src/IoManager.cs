@@ -407,7 +407,7 @@ namespace IXVOTIX
                     // The first byte of the request selects the command. Here 0x11 requests the
                     // header that carries the device number, while the rest of the array carries
                     // the current control settings.
-                    buffWrite[0] = 0x11;
+                    buffWrite[0] = IoControlPackage.DEVICE_NUMBER_REQUEST;
                     ftdiStatus = FTDI.FT_Write(hPort, buffWrite, buffRLength, ref bytesWritten);
                 }
                 // Receiving of answer packet 
@@ -432,7 +432,7 @@ namespace IXVOTIX
                 {
                     // Command 0x0F reuses the same request array to ask for the stored offsets of
                     // every range.
-                    buffWrite[0] = 0x0F;
+                    buffWrite[0] = IoControlPackage.READ_CALIBRATION_REQUEST;
                     ftdiStatus = FTDI.FT_Write(hPort, buffWrite, buffRLength, ref bytesWritten);
                 }
                 ftdiStatus = FTDI.FT_Read(hPort, buffRead, buffHLength, ref bytesReceived);
@@ -529,7 +529,7 @@ namespace IXVOTIX
                     buffWrite                 = IoCtrlPackage.ToRequestArray();
                     // Command byte 0x00 requests a normal data packet, with the current control
                     // settings in the remaining bytes.
-                    buffWrite[0]              = 0x00;
+                    buffWrite[0]              = IoControlPackage.NORMAL_REQUEST;
                     if (!IsDemoMode)
                         ftdiStatus            = FTDI.FT_Write(HandleFT, buffWrite, buffRLength, ref bytesWritten);
                     else
@@ -967,12 +967,11 @@ namespace IXVOTIX
                         iData_CbD[j] = 0;
                 }
                 // Write all extracted data to output data packet
-                DataPacket outPacket          = new DataPacket(buffRead[0], buffRead[1],
-                                                               vData_CaC, iData_CaC,
-                                                               vData_CbD, iData_CbD,
-                                                               vFrequencyCbD, vFrequencyCaC,
-                                                               vDutyCycleCbD, vDutyCycleCaC);
-                return outPacket;
+                return new DataPacket(buffRead[0], buffRead[1],
+                                                      vData_CaC, iData_CaC,
+                                                      vData_CbD, iData_CbD,
+                                                      vFrequencyCbD, vFrequencyCaC,
+                                                      vDutyCycleCbD, vDutyCycleCaC);
             }
 
             catch(Exception)
