@@ -978,13 +978,12 @@ namespace IXVOTIX
 			double tr = t5u * TimeScale / (t5nb + t5u * TimeScale);
 
 			double[] TimeSignalB = new double[DataAmount];
+			// The filter starts from the first generated value, so it does not ramp up from 0.
+			TimeSignalB[0] = TempValueB[0];
 			for (int n = 1; n < DataAmount; n++)
 			{
 				TimeSignalB[n] = TimeSignalB[n - 1] + tr * (TempValueB[n] - TimeSignalB[n - 1]);
 			}
-			// The filter starts from zero. Only element 0 is overwritten afterwards, so the first
-			// few samples still ramp up from 0.
-			TimeSignalB[0] = TempValueB[0];
 
 			int[] ValueB = new int[DataAmount];
 			for (int i = 0; i < DataAmount; i++)

@@ -10,7 +10,7 @@ namespace IXVOTIX.Tests
     public class IoManagerTests
     {
         // Runs one demo capture as AppSignalManager sets it up and returns the first data event.
-        static IoDataReceivedEventArgs DemoCapture(WorkingMode mode, SynchroMode synchro)
+        static IoDataReceivedEventArgs DemoCapture(WorkingMode mode, SynchroMode synchro, byte timeRange = 12, ushort pretrigger = 0)
         {
             IoManager io = new IoManager();
             IoDataReceivedEventArgs received = null;
@@ -21,7 +21,8 @@ namespace IXVOTIX.Tests
             io.SetIoChannelMode(0x03);
             io.SetIoVoltageRangeA(1);
             io.SetIoVoltageRangeB(1);
-            io.SetIoTimeRange(12);
+            io.SetIoTimeRange(timeRange);
+            io.SetIoPretrigger(pretrigger);
             io.SetIoSynchroChannel(1);
             io.IoStart();
             Stopwatch watch = Stopwatch.StartNew();
@@ -43,6 +44,11 @@ namespace IXVOTIX.Tests
             Assert.NotNull(spark);
             Assert.True(spark.IsValid);
             Assert.True(spark.DataA.Length > 2);
+
+            // The fastest time base with the whole screen pretriggered shows the first filtered
+            // samples: channel B's square wave stays at its ±256 counts around the centre.
+            IoDataReceivedEventArgs early = DemoCapture(WorkingMode.Oscilloscope, SynchroMode.Auto, 1, 4095);
+            Assert.All(early.DataB, v => Assert.InRange(v, 1700, 2400));
         }
 
         [Fact]
